@@ -1,0 +1,18 @@
+using UnityEngine;
+
+public class EnemySkills : MonoBehaviour {
+	[HideInInspector]
+	public EnemyDamage ed;
+
+	/// <summary>
+	/// The int comes from an animation event, and 1 means the effect is parented.
+	/// </summary>
+	void TakeDamage(int SetParentFX){
+		if (ed == null)
+			return;
+		bool Parent = false;
+		if (SetParentFX == 1)
+			Parent = true;
+		ed.HandledDamage (Parent,false);
+	}
+}

@@ -1,0 +1,25 @@
+using UnityEngine;
+
+public class Skill : MonoBehaviour {
+	DamageManager dm;
+	FlashLight fl;
+	public bool UsedFlash;
+
+	void Start () {
+		dm = GameObject.FindWithTag ("Player").GetComponent<DamageManager>();
+		fl = GameObject.FindWithTag ("FlashLight").GetComponent<FlashLight> ();
+	}
+
+	/// <summary>
+	/// Called from an animation event, and 1 means the effect is parented.
+	/// </summary>
+	void TakeDamage(int SetParentFX){
+		bool Parent = false;
+		if(UsedFlash == true){
+			fl.OnFlashLight();
+		}
+		if (SetParentFX == 1)
+			Parent = true;
+		dm.Damages (Parent);
+	}
+}

@@ -1,0 +1,14 @@
+using UnityEngine;
+
+public class ThemNgoc : MonoBehaviour {
+	/// <summary>
+	/// Spawns the orb effect at this spot, registers it in Library.Dragonball, then removes the
+	/// spawner.
+	/// </summary>
+	public void Init() {
+		GameObject g;
+		g = Instantiate(Effects.Instance.GetEffectByName("Dragon Ball"), transform.position, Quaternion.identity) as GameObject;
+		Library.Dragonball.Add(g);
+		Destroy(gameObject);
+	}
+}
