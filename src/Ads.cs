@@ -5,6 +5,11 @@ using UnityEngine.SceneManagement;
 using System.Collections;
 using System;
 
+public enum ADSActions {
+    Revival,
+    FreeCoins
+}
+
 public class Ads : MonoBehaviour {
     #region UserComp
     [HideInInspector] public Lose lose;

@@ -55,7 +55,7 @@ public class DamageManager : MonoBehaviour {
             {
                 if (hit.collider.name.Contains("Bird"))
                 {
-                    hit.collider.GetComponent<Bird>().OnDestroyThis();
+                    hit.collider.GetComponent<Bird>().OnDestroyThis(false);
                 }
                 else
                 {

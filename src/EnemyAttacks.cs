@@ -2,6 +2,24 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 
+public enum Enemys
+{
+    Cell,
+    Janemba,
+    Android_18,
+    BioMen,
+    Buu,
+    FriezaGolden,
+    Broly,
+    Raditz,
+    Beerus,
+    Bido,
+    Piccolo,
+    Bojack,
+    Gokua,
+    Dodoria
+}
+
 /// <summary>
 /// Drives each enemy type's special attacks; the attack number is read from
 /// EnemyDamage.CurrentAttack and the work runs as a coroutine so effects can be awaited.
@@ -450,7 +468,7 @@ public class EnemyAttacks : MonoBehaviour
                         // skipped; otherwise the player is dragged to 0.8 units in front of this
                         // enemy.
                         bool IsTake = hm.IsLockHit;
-                        if (IsTake)
+                        if (!IsTake)
                         {
                             hm.IsLockHit = true;
                         }

@@ -27,8 +27,8 @@ public class Launch : MonoBehaviour {
 	}
 
 	public void ShowAds () {
-		AndroidJavaClass jc = new AndroidJavaClass ("com.hatred.regret.Ryze");
-		jc.CallStatic("oShowAd", new object[1] {"Launch_ShowAds"});
+		ads.launch = this;
+		ads.ShowRewardedAd();
 	}
 
 	public void OnReward () {

@@ -1,6 +1,24 @@
 using UnityEngine;
 using UnityEngine.UI;
 using System;
+
+public enum MsgboxButtons {
+	OK,
+	YesNo
+}
+
+public enum MsgboxStatus {
+	Information,
+	Error
+}
+
+enum MsgBoxActions {
+	None,
+	Ok,
+	Yes,
+	No
+}
+
 /// <summary>
 /// Singleton message box. Awake publishes Instance, so callers must not use Msgbox.Instance before
 /// this object's Awake has run.

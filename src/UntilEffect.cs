@@ -12,7 +12,7 @@ public class UntilEffect : MonoBehaviour {
 	void Start () {
 		flashLight = GameObject.FindWithTag ("FlashLight").GetComponent<FlashLight> ();
 		GameObject.Find ("Sound Manager").GetComponent<SoundManager> ().PlaySound (
-			IndexSound, 2);
+			IndexSound, 2, true);
 		dm = GameObject.FindWithTag ("Player").GetComponent<DamageManager> ();
 		mc = Camera.main.GetComponent<MainCamera> ();
 		// 99 shakes the camera with no timer, and PlayFlash ends the shake later.

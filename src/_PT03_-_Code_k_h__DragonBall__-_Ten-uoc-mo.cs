@@ -499,7 +499,7 @@ public class Controller : MonoBehaviour {
             CountAttackJ++;
             if (SoundAttack1 == -1 && SoundAttack2 == -1)
                 sm.PlaySound(1, 1, true);
-            else if (CurrentAttack == 1)
+            else if (CountAttackJ == 1)
                 sm.PlaySound(SoundAttack1, 1, true);
             else
                 sm.PlaySound(SoundAttack2,1,true);
