@@ -10,6 +10,7 @@ static class Host
 {
     public static void Main() { Program.Start(); }
     public static void Level(int n = 1) { Program.Start("Level" + n); }
+    public static void Reload() { UnityEngine.SceneManagement.SceneManager.LoadScene(UnityEngine.SceneManagement.SceneManager.GetActiveScene().name); Engine.Step(); Engine.Step(); }
     public static GameObject O(string path) { return Program.Find(path); }
     public static T C<T>(string path) { return O(path).GetComponent<T>(); }
     public static void Click(string path) { Assert.True(Program.Click(path), path); Engine.Step(); }

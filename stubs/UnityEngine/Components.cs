@@ -81,8 +81,10 @@ namespace UnityEngine
         public bool loop;
         bool playing;
         double startedAt;
+        float seek;
 
-        public void Play() { playing = clip != null; startedAt = Engine.realTime; }
+        /// <summary>Starts from the time set while stopped, else from the beginning.</summary>
+        public void Play() { playing = clip != null; startedAt = Engine.realTime - seek; seek = 0; }
         public void Stop() { playing = false; }
 
         public bool isPlaying
@@ -93,7 +95,7 @@ namespace UnityEngine
         public float time
         {
             get { return playing ? (float)(Engine.realTime - startedAt) : 0; }
-            set { startedAt = Engine.realTime - value; }
+            set { if (playing) startedAt = Engine.realTime - value; else seek = value; }
         }
     }
 
