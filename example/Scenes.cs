@@ -245,6 +245,7 @@ public static class Scenes
         Make("Body", beam, typeof(_Bullet2)).Box(3, 0.5f, true).At(1.5f, 0).GetComponent<_Bullet2>().IsPlayer = false;
         all.Add(beam);
         all.Add(Effect("Xanh kill 2", typeof(Skill)));
+        all[all.Count - 1].GetComponent<Skill>().UsedFlash = true;
         foreach (string n in BlankEffects) all.Add(Effect(n));
         foreach (GameObject g in all)
         {

@@ -1,0 +1,216 @@
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+using static Host;
+
+public class PlayerTests
+{
+    static Controller Ctl { get { return Player.GetComponent<Controller>(); } }
+    static PowerManager Pm { get { return Player.GetComponent<PowerManager>(); } }
+    static HealthManager Hm { get { return Player.GetComponent<HealthManager>(); } }
+    static Config Cf { get { return Player.GetComponent<Config>(); } }
+    static DamageManager Dm { get { return Player.GetComponent<DamageManager>(); } }
+    static bool State(GameObject g, string name) { return g.GetComponent<Animator>().GetCurrentAnimatorStateInfo(0).IsName(name); }
+    static AudioSource Source(int i) { return O("Sound Manager").GetComponents<AudioSource>()[i]; }
+    static int Health { get { return (int)typeof(HealthManager).GetField("CurrentHealth", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(Hm); } }
+
+    static void Place(GameObject g, float x, float y) { g.transform.position = new Vector3(x, y, 0); }
+
+    static Vector2 ScreenOf(float x, float y)
+    {
+        Vector3 c = Camera.main.transform.position;
+        return new Vector2(((x - c.x) / (5 * 1920f / 1080) + 1) / 2 * 1920, ((y - c.y) / 5 + 1) / 2 * 1080);
+    }
+
+    [Fact]
+    public void L1_LevelSpawnsTheChosenCharacterScaledByItsLevel()
+    {
+        Level();
+        Library.CurrentCharcter = "Ssj Gohan";
+        Library.LevelCharacter("Ssj Gohan", 3);
+        Reload();
+        Assert.Equal("Ssj Gohan(Clone)", Player.name);
+        Assert.Equal(Vector3.zero, Player.transform.position);
+        Text lv = Player.transform.FindChild("Level").FindChild("Text").GetComponent<Text>();
+        Assert.Equal("Lv.3", lv.text);
+        Assert.Equal(Library.HexToColor("#DC00FFFF"), lv.GetComponents<Outline>()[1].effectColor);
+        Assert.Equal(new[] { 66, 77, 132, 165, 330 }, Dm.MinusHealths);
+        Assert.Equal(new[] { 44, 55, 88, 110, 220 }, Cf.MinusHealths1);
+        Assert.Equal(2, Cf.CurrentIndex);
+        Assert.Equal("Ssj Gohan 2", Player.GetComponent<Animator>().runtimeAnimatorController.name);
+        Assert.Equal(Characters.SsjGohan, Player.GetComponent<Attacks>().character);
+        Assert.Equal("03", Text("Information/Hearts/Text"));
+        Assert.Equal("00", Text("Information/Coins/Text"));
+        Assert.Equal("00", Text("Information/Balls/Text"));
+        var cache = (System.Collections.IList)typeof(Effects).GetField("_Effects", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(Effects.Instance);
+        Assert.Contains(cache.Cast<GameObject>(), g => g.name == "Tron vang");
+        NoErrors();
+    }
+
+    [Fact]
+    public void L1_LevelColoursAndTheHiddenLabel()
+    {
+        Level();
+        Library.LevelCharacter("Ssj Goku", 10);
+        Library.ShowLevel = false;
+        Reload();
+        Text lv = Player.transform.FindChild("Level").FindChild("Text").GetComponent<Text>();
+        Assert.Equal(string.Empty, lv.text);
+        Assert.Equal(Library.HexToColor("#FF0000FF"), lv.GetComponents<Outline>()[0].effectColor);
+        Library.LevelCharacter("Ssj Goku", 11);
+        Library.ShowLevel = true;
+        Reload();
+        lv = Player.transform.FindChild("Level").FindChild("Text").GetComponent<Text>();
+        Assert.Equal("Lv.11", lv.text);
+        Assert.Equal(Library.HexToColor("#002CFFFF"), lv.GetComponents<Outline>()[0].effectColor);
+        Assert.Equal(90, Cf.MinusHealths2[0]);
+    }
+
+    [Fact]
+    public void L2_MovesJumpsAndFlies()
+    {
+        Level();
+        Engine.Press(KeyCode.A);
+        Engine.Run(0.5f);
+        Engine.Release(KeyCode.A);
+        Engine.Step();
+        Assert.InRange(Player.transform.position.x, -5.2f, -4.5f);
+        Assert.Equal(-1, Player.transform.localScale.x);
+        Key(KeyCode.Space);
+        Assert.True(State(Player, "Jump up"));
+        Assert.Equal("Sound 0", Source(0).clip.name);
+        Assert.Equal("Sound 15", Source(1).clip.name);
+        Assert.True(GameObject.Find("Dust jump(Clone)"));
+        Reload();
+        Engine.Press(KeyCode.W);
+        Engine.Run(0.3f);
+        Engine.Release(KeyCode.W);
+        Engine.Step();
+        float y = Player.transform.position.y;
+        Assert.True(y > 2);
+        Engine.Run(1);
+        Assert.Equal(y, Player.transform.position.y);
+        Engine.Press(KeyCode.S);
+        Engine.Run(0.1f);
+        Assert.True(Player.transform.position.y < y);
+    }
+
+    [Fact]
+    public void L2_AttacksPayTheirCostAndPlayTheirSounds()
+    {
+        Level();
+        Ctl.SoundAttack1 = 7;
+        Ctl.SoundAttack2 = 8;
+        Key(KeyCode.J);
+        Assert.Equal(1, Ctl.CurrentAttack);
+        Assert.Equal("Sound 7", Source(1).clip.name);
+        Assert.Equal(95, Pm.CurrentPower);
+        Send(Player.name, "EndAttacks");
+        Key(KeyCode.J);
+        Assert.Equal(2, Ctl.CurrentAttack);
+        Assert.Equal("Sound 8", Source(1).clip.name);
+        int[] seen = new int[3];
+        for (int i = 0; i < 3; i++)
+        {
+            Send(Player.name, "EndAttacks");
+            Key(KeyCode.K);
+            seen[i] = Ctl.CurrentAttack;
+        }
+        Assert.Equal(new[] { 3, 3, 4 }, seen);
+        Assert.Equal(90 - 20 - 20 - 25, Pm.CurrentPower);
+        Send(Player.name, "EndAttacks");
+        Key(KeyCode.L);
+        Assert.Equal(0, Ctl.CurrentAttack);
+        Assert.Equal(25, Pm.CurrentPower);
+        Pm.PlusPower(100);
+        Key(KeyCode.L);
+        Assert.Equal(5, Ctl.CurrentAttack);
+        Assert.Equal(60, Pm.CurrentPower);
+    }
+
+    [Fact]
+    public void L2_ChargeRefillsUntilReleasedAndDefendHolds()
+    {
+        Level();
+        Pm.MinusPower(60);
+        Engine.Press(KeyCode.I);
+        Engine.Step();
+        Engine.Step();
+        Assert.Equal(-1, Ctl.CurrentAttack);
+        Assert.True(Player.transform.FindChild("KI").gameObject.activeSelf);
+        Assert.True(Camera.main.GetComponent<MainCamera>().IsShake);
+        Assert.True(Source(4).loop);
+        Engine.Run(0.15f);
+        Assert.True(Pm.CurrentPower > 40 + 4 * 8);
+        Engine.Release(KeyCode.I);
+        Engine.Step();
+        Assert.Equal(0, Ctl.CurrentAttack);
+        Assert.False(Player.transform.FindChild("KI").gameObject.activeSelf);
+        Assert.False(Source(4).isPlaying);
+        int p = Pm.CurrentPower;
+        Engine.Run(0.2f);
+        Assert.Equal(p, Pm.CurrentPower);
+        Engine.Press(KeyCode.U);
+        Engine.Run(0.5f);
+        Assert.True(Ctl.IsDefend);
+        Assert.Equal(-2, Ctl.CurrentAttack);
+        Engine.Release(KeyCode.U);
+        Engine.Step();
+        Assert.False(Ctl.IsDefend);
+        Assert.Equal(0, Ctl.CurrentAttack);
+    }
+
+    [Fact]
+    public void L3_AttackEventHurtsTheEnemyAhead()
+    {
+        Level();
+        GameObject cell = GameObject.Find("Cell"), raditz = GameObject.Find("Raditz");
+        Place(Player, 38.9f, 0);
+        Place(raditz, 40.6f, 0);
+        Engine.Step();
+        Key(KeyCode.J);
+        Send(Player.name, "Damages");
+        float bar = cell.transform.FindChild("HealthBar").FindChild("Bar").localScale.x;
+        Assert.InRange(bar, (300 - 90) / 300f, (300 - 48) / 300f);
+        Assert.Equal(1f, raditz.transform.FindChild("HealthBar").FindChild("Bar").localScale.x);
+        Transform ui = cell.transform.FindChild("UI");
+        Assert.Equal(1, ui.childCount);
+        Assert.Matches("^(  Critical\\n)?-\\d+$", ui.GetChild(0).FindChild("Text").GetComponent<Text>().text);
+        Assert.True(Source(3).isPlaying);
+        Assert.Contains(cell.GetComponentsInChildrenNames(), n => n == "Trung don 1(Clone)");
+        Place(GameObject.Find("Bird"), 37.7f, 0);
+        Player.transform.localScale = new Vector3(-1, 1, 1);
+        Send(Player.name, "EndAttacks");
+        Key(KeyCode.J);
+        Send(Player.name, "Damages");
+        Engine.Step();
+        Assert.False(GameObject.Find("Bird"));
+        Assert.Equal(1000, Health);
+    }
+
+    [Fact]
+    public void L3_SkillEventFlashesAndHurtsEveryEnemyInReach()
+    {
+        Level();
+        Place(Player, 37, 0);
+        Place(GameObject.Find("Raditz"), 41, 0);
+        Engine.Step();
+        Key(KeyCode.K);
+        GameObject skill = Object.Instantiate(Effects.Instance.GetEffectByName("Xanh kill 2"), Player.transform.position, Quaternion.identity);
+        Engine.Step();
+        skill.SendMessage("TakeDamage", 1);
+        Assert.True(GameObject.Find("FlashLight").transform.FindChild("Image").gameObject.activeSelf);
+        Assert.True(GameObject.Find("Cell").transform.FindChild("HealthBar").FindChild("Bar").localScale.x < 1);
+        Assert.True(GameObject.Find("Raditz").transform.FindChild("HealthBar").FindChild("Bar").localScale.x < 1);
+    }
+}
+
+static class Names
+{
+    public static string[] GetComponentsInChildrenNames(this GameObject g)
+    {
+        return Enumerable.Range(0, g.transform.childCount).Select(i => g.transform.GetChild(i).name).ToArray();
+    }
+}
