@@ -289,7 +289,7 @@ public static class Scenes
         Make("Revival", p, typeof(ParticleSystem));
         Make("Dead", p, typeof(ParticleSystem));
         Make("Sprites", p, typeof(SpriteRenderer));
-        Make("Xet", p, typeof(AudioSource)).Off();
+        Make("Xet", p, typeof(AudioSource)).Off().GetComponent<AudioSource>().clip = Clip("Xet", 1.3f);
         Roots.Remove(p);
         Engine.Prefab(p);
         return p;

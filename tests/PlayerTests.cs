@@ -214,3 +214,144 @@ static class Names
         return Enumerable.Range(0, g.transform.childCount).Select(i => g.transform.GetChild(i).name).ToArray();
     }
 }
+
+public class PlayerStateTests
+{
+    static PowerManager Pm { get { return Player.GetComponent<PowerManager>(); } }
+    static HealthManager Hm { get { return Player.GetComponent<HealthManager>(); } }
+    static Config Cf { get { return Player.GetComponent<Config>(); } }
+    static Controller Ctl { get { return Player.GetComponent<Controller>(); } }
+    static int Health { get { return (int)typeof(HealthManager).GetField("CurrentHealth", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(Hm); } }
+    static bool State(GameObject g, string name) { return g.GetComponent<Animator>().GetCurrentAnimatorStateInfo(0).IsName(name); }
+    static Vector3 Scale(string path) { return O(path).transform.localScale; }
+
+    [Fact]
+    public void L4_BarsFollowPowerAndFormsSwitchAtHalfAndFull()
+    {
+        Level();
+        Pm.MinusPower(30);
+        Engine.Run(5);
+        Assert.Equal(0.4f, Scale("Information/PowerBar/power2").x, 3);
+        Assert.Equal(1f, Scale("Information/PowerBar/power1").x);
+        Assert.Equal(2, Cf.CurrentIndex);
+        Pm.MinusPower(30);
+        Engine.Step();
+        Assert.Equal(1, Cf.CurrentIndex);
+        Assert.Equal("Ssj Goku 1", Player.GetComponent<Animator>().runtimeAnimatorController.name);
+        Assert.Same(Cf.MinusHealths1, Player.GetComponent<DamageManager>().MinusHealths);
+        Assert.Equal(Characters.SsjGoku, Player.GetComponent<Attacks>().character);
+        Engine.Run(6);
+        Assert.Equal(0.8f, Scale("Information/PowerBar/power1").x, 3);
+        Assert.Equal(0f, Scale("Information/PowerBar/power2").x);
+        Pm.PlusPower(59);
+        Engine.Step();
+        Assert.Equal(1, Cf.CurrentIndex);
+        Pm.PlusPower(1);
+        Engine.Step();
+        Assert.Equal(2, Cf.CurrentIndex);
+        Assert.Same(Cf.MinusHealths2, Player.GetComponent<DamageManager>().MinusHealths);
+    }
+
+    [Fact]
+    public void L4_RedSenzuGivesThirtySecondsOfMaxPowerHeldWhileDead()
+    {
+        Level();
+        Player.transform.position = new Vector3(-7, 0, 0);
+        Engine.Step();
+        Assert.True(Pm.IsMaxPower);
+        Assert.Equal(new[] { 90, 105, 180, 225, 450 }, Cf.MinusHealths2);
+        Assert.Equal(new[] { 3, 3, 13, 16, 40 }, Pm.MinusPowers);
+        Assert.Equal("MaxPower", Player.transform.FindChild("Sprites").GetComponent<SpriteRenderer>().material.name);
+        Assert.True(Player.transform.FindChild("Xet").GetComponent<AudioSource>().isPlaying);
+        Assert.True(Player.GetComponent<Animator>().GetBool("MaxPower"));
+        Assert.False(O("Senzu Red").GetComponent<SpriteRenderer>().enabled);
+        Engine.Run(1.1f);
+        Assert.False(GameObject.Find("Senzu Red"));
+        Engine.Run(10);
+        Hm.TakeDamage();
+        Engine.Step();
+        Assert.False(Pm.IsMaxPower);
+        Engine.Run(1.6f);
+        Assert.False(Hm.IsDead);
+        Assert.True(Pm.IsMaxPower);
+        Engine.Run(17.5f);
+        Assert.True(Pm.IsMaxPower);
+        Engine.Run(1.5f);
+        Assert.False(Pm.IsMaxPower);
+        Assert.Equal("Default", Player.transform.FindChild("Sprites").GetComponent<SpriteRenderer>().material.name);
+        Assert.Equal(new[] { 60, 70, 120, 150, 300 }, Cf.MinusHealths2);
+    }
+
+    [Fact]
+    public void L5_HitsKnockAndTheBarEasesToTheHealth()
+    {
+        Level();
+        Engine.Run(0.2f);
+        Hm.TakeDamage(100, 3, 3);
+        Assert.Equal(900, Health);
+        Assert.Equal(-1, Player.transform.localScale.x);
+        Assert.True(State(Player, "hit"));
+        Assert.True(Hm.IsHit);
+        Engine.Step();
+        Assert.Equal(3, Player.GetComponent<Rigidbody2D>().velocity.x);
+        Engine.Run(0.5f);
+        Assert.Equal(0, Player.GetComponent<Rigidbody2D>().velocity.x);
+        Assert.False(Hm.IsHit);
+        Assert.True(State(Player, "Idle"));
+        Assert.Equal(0.9f, Scale("Information/HealthBar/Life").x, 4);
+        Assert.Equal(0.1f, Scale("Information/Hearts/Sprites/Mask").y, 4);
+        Player.transform.position = new Vector3(-4, 0, 0);
+        Engine.Run(1);
+        Assert.Equal(950, Health);
+        Assert.False(GameObject.Find("Senzu"));
+    }
+
+    [Fact]
+    public void L5_DefendTakesAThirdUnlessTheGuardBreaks()
+    {
+        Level();
+        Engine.Press(KeyCode.U);
+        Engine.Run(0.1f);
+        int guarded = 0, broken = 0;
+        for (int i = 0; i < 40; i++)
+        {
+            int before = Health;
+            Hm.TakeDamage(90, 3, 3);
+            if (before - Health == 30) guarded++;
+            else if (before - Health == 90) broken++;
+            Assert.Equal(State(Player, "hit"), before - Health == 90);
+            Engine.Run(0.5f);
+            Hm.PlusHealth(1000);
+        }
+        Assert.True(guarded > 20 && broken > 2);
+        Assert.Equal(40, guarded + broken);
+    }
+
+    [Fact]
+    public void L5_AHeartIsLostThenTheLastOpensTheLoseMenu()
+    {
+        Level();
+        Library.Point = new Vector2(-20, 0);
+        Hm.TakeDamage(2000, 3, 3);
+        Engine.Step();
+        Assert.True(Hm.IsDead);
+        Assert.Equal("02", Text("Information/Hearts/Text"));
+        Assert.True(Player.GetComponent<Animator>().GetBool("Dead"));
+        Engine.Run(1.6f);
+        Assert.False(Hm.IsDead);
+        Assert.Equal(1000, Health);
+        Assert.Equal(new Vector3(-20, 0, 0), Player.transform.position);
+        Player.transform.position = new Vector3(0, -6, 0);
+        Engine.Step();
+        Assert.True(Hm.IsDead);
+        Assert.Equal("01", Text("Information/Hearts/Text"));
+        Engine.Run(1.6f);
+        Hm.TakeDamage();
+        Engine.Step();
+        Assert.Equal("00", Text("Information/Hearts/Text"));
+        Assert.True(O("Information/Lose Menu").activeSelf);
+        Assert.False(O("Control Freak").activeSelf);
+        Engine.Run(2);
+        Assert.True(Hm.IsDead);
+    }
+}
