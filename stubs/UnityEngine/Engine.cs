@@ -22,7 +22,7 @@ namespace UnityEngine
         static readonly List<Pending> destroys = new List<Pending>();
         internal static bool building;
         internal static double time, realTime;
-        internal static long frame;
+        internal static long frame, version;
         internal static string sceneName = string.Empty, pendingScene;
         internal static AsyncOperation pendingOperation;
 
@@ -73,6 +73,7 @@ namespace UnityEngine
         public static void Step(float seconds = 1 / 60f)
         {
             frame++;
+            version++;
             Time.deltaTime = seconds * Time.timeScale;
             time += Time.deltaTime;
             realTime += seconds;
@@ -115,7 +116,7 @@ namespace UnityEngine
 
         static IEnumerable<MonoBehaviour> Scripts() { return Components<MonoBehaviour>(); }
 
-        internal static void Register(GameObject g) { objects.Add(g); }
+        internal static void Register(GameObject g) { objects.Add(g); version++; }
 
         internal static void StepCoroutine(Coroutine c)
         {

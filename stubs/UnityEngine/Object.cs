@@ -109,6 +109,7 @@ namespace UnityEngine
             Component c = (Component)Activator.CreateInstance(type, true);
             c.go = this;
             components.Add(c);
+            Engine.version++;
             if (!Engine.building && activeInHierarchy) Engine.Wake(c);
             return c;
         }

@@ -126,10 +126,17 @@ namespace UnityEngine
 
         internal static void Clear() { touching.Clear(); }
 
-        static Collider2D[] Colliders()
+        static Collider2D[] known;
+        static long knownAt = -1;
+
+        static Collider2D[] Colliders(int layerMask = DefaultRaycastLayers)
         {
-            return Engine.Objects().Where(g => g.activeInHierarchy)
-                .SelectMany(g => g.GetComponents<Collider2D>()).Where(c => c.enabled).ToArray();
+            if (knownAt != Engine.version)
+            {
+                known = Engine.Objects().SelectMany(g => g.GetComponents<Collider2D>()).ToArray();
+                knownAt = Engine.version;
+            }
+            return known.Where(c => (layerMask & (1 << c.gameObject.layer)) != 0 && !c.destroyed && c.enabled && c.gameObject.activeInHierarchy).ToArray();
         }
 
         static bool Overlap(Bounds a, Bounds b)
@@ -145,15 +152,16 @@ namespace UnityEngine
                 if (r != null && g.activeInHierarchy) g.transform.position += (Vector3)(r.velocity * dt);
             }
             Collider2D[] all = Colliders();
+            Bounds[] box = all.Select(c => c.bounds).ToArray();
+            Rigidbody2D[] body = all.Select(c => c.Body).ToArray();
             HashSet<(Collider2D, Collider2D)> now = new HashSet<(Collider2D, Collider2D)>();
             for (int i = 0; i < all.Length; i++)
                 for (int j = i + 1; j < all.Length; j++)
                 {
                     Collider2D a = all[i], b = all[j];
                     if ((!a.isTrigger && !b.isTrigger) || a.gameObject == b.gameObject) continue;
-                    Rigidbody2D ra = a.Body;
-                    if (ra != null && ra == b.Body) continue;
-                    if (Overlap(a.bounds, b.bounds)) now.Add((a, b));
+                    if (body[i] != null && body[i] == body[j]) continue;
+                    if (Overlap(box[i], box[j])) now.Add((a, b));
                 }
             foreach (var pair in now)
                 if (!touching.Contains(pair)) Send(pair, "OnTriggerEnter2D");
@@ -183,9 +191,8 @@ namespace UnityEngine
         {
             Vector2 d = direction.normalized;
             List<RaycastHit2D> hits = new List<RaycastHit2D>();
-            foreach (Collider2D c in Colliders())
+            foreach (Collider2D c in Colliders(layerMask))
             {
-                if ((layerMask & (1 << c.gameObject.layer)) == 0) continue;
                 Bounds b = c.bounds;
                 float near = 0, far = distance;
                 if (Slab(origin.x, d.x, b.min.x, b.max.x, ref near, ref far) && Slab(origin.y, d.y, b.min.y, b.max.y, ref near, ref far))
@@ -206,9 +213,8 @@ namespace UnityEngine
 
         public static Collider2D OverlapCircle(Vector2 point, float radius, int layerMask = DefaultRaycastLayers)
         {
-            foreach (Collider2D c in Colliders())
+            foreach (Collider2D c in Colliders(layerMask))
             {
-                if ((layerMask & (1 << c.gameObject.layer)) == 0) continue;
                 Bounds b = c.bounds;
                 Vector2 nearest = new Vector2(Mathf.Clamp(point.x, b.min.x, b.max.x), Mathf.Clamp(point.y, b.min.y, b.max.y));
                 if ((nearest - point).magnitude <= radius) return c;
