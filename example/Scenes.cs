@@ -242,7 +242,7 @@ public static class Scenes
         all.Add(tia);
         all.Add(Effect("Xanh xoay", typeof(UntilEffect)).Box(4, 4, true));
         GameObject beam = Effect("Tia sang xanh to");
-        Make("Body", beam, typeof(_Bullet2)).Box(3, 0.5f, true).At(1.5f, 0).GetComponent<_Bullet2>().IsPlayer = false;
+        Make("Body", beam, typeof(_Bullet2), typeof(Other)).Box(3, 0.5f, true).At(1.5f, 0).GetComponent<_Bullet2>().IsPlayer = false;
         all.Add(beam);
         all.Add(Effect("Xanh kill 2", typeof(Skill)));
         all[all.Count - 1].GetComponent<Skill>().UsedFlash = true;

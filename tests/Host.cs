@@ -8,8 +8,8 @@ using Xunit;
 /// <summary>Drives the example's scenes as its commands do.</summary>
 static class Host
 {
-    public static void Main() { Program.Start(); }
-    public static void Level(int n = 1) { Program.Start("Level" + n); }
+    public static void Main() { Library.IsPause = false; Program.Start(); }
+    public static void Level(int n = 1) { Library.IsPause = false; Program.Start("Level" + n); }
     public static void Reload() { UnityEngine.SceneManagement.SceneManager.LoadScene(UnityEngine.SceneManagement.SceneManager.GetActiveScene().name); Engine.Step(); Engine.Step(); }
     public static GameObject O(string path) { return Program.Find(path); }
     public static T C<T>(string path) { return O(path).GetComponent<T>(); }
