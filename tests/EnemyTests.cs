@@ -95,6 +95,9 @@ public class EnemyTests
         Send("Bido", "HandledDamage");
         Assert.Equal(960, Health);
         Assert.False(Ed(Enemys.Bido).IsPlayer);
+        Ed(Enemys.Bido).StartAttacks(5);
+        Send("Bido", "HandledDamage");
+        Assert.Equal(900, Health);
     }
 
     static readonly (Enemys, int, int, string[])[] Skills = {

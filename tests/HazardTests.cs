@@ -33,6 +33,11 @@ public class HazardTests
         Assert.InRange(Library.TotalCoins, 10, 20);
         Assert.Equal(Library.TotalCoins, Library.Coins);
         Assert.False(raditz.GetComponent<CapsuleCollider2D>().enabled);
+        Player.transform.position = raditz.transform.position - new Vector3(1, 0, 0);
+        Engine.Step();
+        Key(KeyCode.J);
+        Send(Player.name, "Damages");
+        Assert.Equal(1, Library.Totalkill);
         Assert.True(raditz.GetComponent<Animator>().GetCurrentAnimatorStateInfo(0).IsName("Dead"));
         Assert.StartsWith("  Critical", raditz.transform.FindChild("UI").GetChild(2).FindChild("Text").GetComponent<Text>().text);
         Engine.Run(0.5f);

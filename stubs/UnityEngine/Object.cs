@@ -412,7 +412,7 @@ namespace UnityEngine
                 bool stub = t.Assembly == StubAssembly;
                 foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
-                    bool serialized = stub || (f.IsPublic && !f.IsNotSerialized) || f.IsDefined(typeof(SerializeField), true);
+                    bool serialized = stub || (f.IsPublic && !f.IsDefined(typeof(NonSerializedAttribute), false)) || f.IsDefined(typeof(SerializeField), true);
                     if (serialized) f.SetValue(to, Map(f.GetValue(from), map));
                 }
             }
