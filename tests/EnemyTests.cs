@@ -6,9 +6,6 @@ using static Host;
 
 public class EnemyTests
 {
-    static HealthManager Hm { get { return Player.GetComponent<HealthManager>(); } }
-    static int Health { get { return (int)typeof(HealthManager).GetField("CurrentHealth", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(Hm); } }
-    static void Place(GameObject g, float x, float y) { g.transform.position = new Vector3(x, y, 0); }
     static GameObject E(Enemys e) { return GameObject.Find(e.ToString()); }
     static EnemyDamage Ed(Enemys e) { return E(e).GetComponent<EnemyDamage>(); }
     static float Bar(GameObject e) { return e.transform.FindChild("HealthBar").FindChild("Bar").localScale.x; }

@@ -5,9 +5,6 @@ using static Host;
 
 public class HazardTests
 {
-    static HealthManager Hm { get { return Player.GetComponent<HealthManager>(); } }
-    static int Health { get { return (int)typeof(HealthManager).GetField("CurrentHealth", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(Hm); } }
-    static void Place(GameObject g, float x, float y) { g.transform.position = new Vector3(x, y, 0); }
 
     [Fact]
     public void L8_EnemyTakesKnockThenDiesPayingCoinsOnce()

@@ -22,4 +22,20 @@ static class Host
     public static void NoErrors() { Assert.DoesNotContain(Engine.Log, l => l.StartsWith("Error")); }
     public static GameObject Player { get { return GameObject.FindWithTag("Player"); } }
     public static void Key(KeyCode k) { Engine.Press(k); Engine.Step(); Engine.Release(k); Engine.Step(); }
+    public static HealthManager Hm { get { return Player.GetComponent<HealthManager>(); } }
+    public static PowerManager Pm { get { return Player.GetComponent<PowerManager>(); } }
+    public static Controller Ctl { get { return Player.GetComponent<Controller>(); } }
+    public static Config Cf { get { return Player.GetComponent<Config>(); } }
+    public static int Health { get { return (int)typeof(HealthManager).GetField("CurrentHealth", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(Hm); } }
+    public static void Place(GameObject g, float x, float y) { g.transform.position = new Vector3(x, y, 0); }
+    public static bool State(GameObject g, string name) { return g.GetComponent<Animator>().GetCurrentAnimatorStateInfo(0).IsName(name); }
+    public static bool State(string path, string name) { return State(O(path), name); }
+    public static AudioSource Source(int i) { return O("Sound Manager").GetComponents<AudioSource>()[i]; }
+
+    /// <summary>The screen point over a world point, for the level camera.</summary>
+    public static Vector2 ScreenOf(float x, float y)
+    {
+        Vector3 c = Camera.main.transform.position;
+        return new Vector2(((x - c.x) / (5 * 1920f / 1080) + 1) / 2 * 1920, ((y - c.y) / 5 + 1) / 2 * 1080);
+    }
 }

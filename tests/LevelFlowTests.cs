@@ -6,8 +6,6 @@ using static Host;
 
 public class LevelFlowTests
 {
-    static HealthManager Hm { get { return Player.GetComponent<HealthManager>(); } }
-    static PowerManager Pm { get { return Player.GetComponent<PowerManager>(); } }
 
     static void Collect(int balls)
     {
@@ -20,12 +18,6 @@ public class LevelFlowTests
                 Engine.Step();
                 n++;
             }
-    }
-
-    static Vector2 ScreenOf(float x, float y)
-    {
-        Vector3 c = Camera.main.transform.position;
-        return new Vector2(((x - c.x) / (5 * 1920f / 1080) + 1) / 2 * 1920, ((y - c.y) / 5 + 1) / 2 * 1080);
     }
 
     [Fact]

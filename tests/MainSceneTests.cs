@@ -5,7 +5,6 @@ using static Host;
 
 public class MainSceneTests
 {
-    static bool State(string path, string name) { return C<Animator>(path).GetCurrentAnimatorStateInfo(0).IsName(name); }
     const string Item = "UI/Store/ScrollRect/Content/";
 
     static void Open(string button)

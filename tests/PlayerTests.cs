@@ -7,22 +7,8 @@ using static Host;
 
 public class PlayerTests
 {
-    static Controller Ctl { get { return Player.GetComponent<Controller>(); } }
-    static PowerManager Pm { get { return Player.GetComponent<PowerManager>(); } }
-    static HealthManager Hm { get { return Player.GetComponent<HealthManager>(); } }
-    static Config Cf { get { return Player.GetComponent<Config>(); } }
     static DamageManager Dm { get { return Player.GetComponent<DamageManager>(); } }
-    static bool State(GameObject g, string name) { return g.GetComponent<Animator>().GetCurrentAnimatorStateInfo(0).IsName(name); }
-    static AudioSource Source(int i) { return O("Sound Manager").GetComponents<AudioSource>()[i]; }
-    static int Health { get { return (int)typeof(HealthManager).GetField("CurrentHealth", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(Hm); } }
 
-    static void Place(GameObject g, float x, float y) { g.transform.position = new Vector3(x, y, 0); }
-
-    static Vector2 ScreenOf(float x, float y)
-    {
-        Vector3 c = Camera.main.transform.position;
-        return new Vector2(((x - c.x) / (5 * 1920f / 1080) + 1) / 2 * 1920, ((y - c.y) / 5 + 1) / 2 * 1080);
-    }
 
     [Fact]
     public void L1_LevelSpawnsTheChosenCharacterScaledByItsLevel()
@@ -217,12 +203,6 @@ static class Names
 
 public class PlayerStateTests
 {
-    static PowerManager Pm { get { return Player.GetComponent<PowerManager>(); } }
-    static HealthManager Hm { get { return Player.GetComponent<HealthManager>(); } }
-    static Config Cf { get { return Player.GetComponent<Config>(); } }
-    static Controller Ctl { get { return Player.GetComponent<Controller>(); } }
-    static int Health { get { return (int)typeof(HealthManager).GetField("CurrentHealth", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(Hm); } }
-    static bool State(GameObject g, string name) { return g.GetComponent<Animator>().GetCurrentAnimatorStateInfo(0).IsName(name); }
     static Vector3 Scale(string path) { return O(path).transform.localScale; }
 
     [Fact]

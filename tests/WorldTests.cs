@@ -8,7 +8,6 @@ public class WorldTests
 {
     static MainCamera Mc { get { return Camera.main.GetComponent<MainCamera>(); } }
     static Vector3 Cam { get { return Camera.main.transform.position; } }
-    static void Place(GameObject g, float x, float y) { g.transform.position = new Vector3(x, y, 0); }
 
     [Fact]
     public void L15_CameraFollowsInsideTheLimitsShakesAndLocks()
