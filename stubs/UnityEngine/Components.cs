@@ -9,7 +9,6 @@ namespace UnityEngine
 {
     public class RuntimeAnimatorController : Object { }
     public class Sprite : Object { }
-    public class Shader : Object { }
 
     public struct AnimatorStateInfo
     {
@@ -129,7 +128,7 @@ namespace UnityEngine
     {
         public bool enabled = true;
         public Material material;
-        public Vector2 size = Vector2.one;
+        public Vector2 size = new Vector2(1, 1);
         public Bounds bounds
         {
             get

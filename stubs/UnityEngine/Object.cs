@@ -216,8 +216,6 @@ namespace UnityEngine
                 if (awoken && go.activeInHierarchy) Engine.SetLive(this, value);
             }
         }
-
-        public bool isActiveAndEnabled { get { return _enabled && go.activeInHierarchy; } }
     }
 
     public sealed class Coroutine
@@ -290,8 +288,6 @@ namespace UnityEngine
                 if (t.go.name == name) return t;
             return null;
         }
-
-        public Transform Find(string name) { return FindChild(name); }
 
         public Vector3 position
         {
