@@ -461,9 +461,10 @@ public static class Scenes
 
         GameObject helper = Make("Launch", null, typeof(Launch), typeof(Animator), typeof(Rigidbody2D)).Layer("Launch").Box(1, 2).At(3, 0);
         Make("CloudSpeak", helper);
-        Make("Mountains", null).At(0, 0).transform.localPosition = new Vector3(0, 0, -0.5f);
-        Make("Clouds", null).transform.localPosition = new Vector3(0, 3, -0.2f);
-        foreach (GameObject g in Roots) if (g.name == "Mountains" || g.name == "Clouds") g.tag = "BackGround";
+        GameObject mountains = Make("Mountains", null), clouds = Make("Clouds", null);
+        mountains.tag = clouds.tag = "BackGround";
+        mountains.transform.localPosition = new Vector3(0, 0, -0.5f);
+        clouds.transform.localPosition = new Vector3(0, 3, -0.2f);
         TileAnimator ta = Make("Tile", null, typeof(MeshRenderer), typeof(TileAnimator)).GetComponent<TileAnimator>();
         ta.StartTime = 0.25f; ta.Duration = 0.25f; ta.TotalAnimationTime = 1;
         GameObject layer = Make("Map Layer", null, typeof(MeshRenderer), typeof(TiledInitialShaderProperties));

@@ -8,6 +8,16 @@ public class EnemyTests
 {
     static GameObject E(Enemys e) { return GameObject.Find(e.ToString()); }
     static EnemyDamage Ed(Enemys e) { return E(e).GetComponent<EnemyDamage>(); }
+    /// <summary>Stands the player dx ahead of the enemy and sends its attack's InstanceAttacks event.</summary>
+    static EnemyDamage Attack(Enemys kind, float dx, int attack)
+    {
+        Place(Player, E(kind).transform.position.x + dx, 0);
+        Engine.Step();
+        Ed(kind).StartAttacks(attack);
+        Send(kind.ToString(), "InstanceAttacks");
+        return Ed(kind);
+    }
+
     static float Bar(GameObject e) { return e.transform.FindChild("HealthBar").FindChild("Bar").localScale.x; }
 
     [Fact]
@@ -150,11 +160,7 @@ public class EnemyTests
         Assert.True(Health < 1000);
         Assert.True(GameObject.Find("Cell Skill(Clone)").transform.childCount > 3);
         int h = Health;
-        GameObject broly = E(Enemys.Broly);
-        Place(Player, broly.transform.position.x + 4, 0);
-        Engine.Step();
-        Ed(Enemys.Broly).StartAttacks(3);
-        Send("Broly", "InstanceAttacks");
+        Attack(Enemys.Broly, 4, 3);
         Engine.Run(0.7f);
         Assert.Equal(h - 80, Health);
         Assert.False(GameObject.Find("Vang skill(Clone)"));
@@ -173,16 +179,9 @@ public class EnemyTests
     {
         Level();
         GameObject pic = E(Enemys.Piccolo);
-        EnemyDamage ed = Ed(Enemys.Piccolo);
-        Place(Player, pic.transform.position.x + 7, 0);
-        Engine.Step();
-        ed.StartAttacks(3);
-        Send("Piccolo", "InstanceAttacks");
+        EnemyDamage ed = Attack(Enemys.Piccolo, 7, 3);
         Assert.Equal(0, ed.CurrentAttack);
-        Place(Player, pic.transform.position.x + 4, 0);
-        Engine.Run(0.2f);
-        ed.StartAttacks(3);
-        Send("Piccolo", "InstanceAttacks");
+        Attack(Enemys.Piccolo, 4, 3);
         Assert.Equal(3, ed.CurrentAttack);
         Send("Piccolo", "InstanceAttacks");
         Assert.True(Hm.IsLockHit);
@@ -192,10 +191,7 @@ public class EnemyTests
         Assert.Equal(pic.transform.position.x + 0.8f, Player.transform.position.x, 3);
         Assert.False(Hm.IsLockHit);
         GameObject bio = E(Enemys.BioMen);
-        Place(Player, bio.transform.position.x + 2, 0);
-        Engine.Step();
-        Ed(Enemys.BioMen).StartAttacks(1);
-        Send("BioMen", "InstanceAttacks");
+        Attack(Enemys.BioMen, 2, 1);
         Engine.Run(0.2f);
         Assert.Same(Player.transform, bio.transform.parent);
         Assert.Equal(Vector3.zero, bio.transform.localPosition);

@@ -238,11 +238,7 @@ namespace UnityEngine
                 return;
             }
             foreach (GameObject g in objects.ToArray())
-                if (!g.destroyed && g.transform.parent == null)
-                {
-                    if (g.activeInHierarchy) Deactivate(g);
-                    Dispose(g);
-                }
+                if (g.transform.parent == null) DestroyNow(g);
             objects.Clear(); coroutines.Clear(); invokes.Clear(); destroys.Clear(); Physics2D.Clear();
             sceneName = name;
             building = true;
