@@ -315,6 +315,7 @@ public static class Scenes
         Set(en, "MaxSpeed", 3f);
         en.DistancePlayerX = 1.2f;
         en.DistancePlayerY = 0.5f;
+        en.IsAttackDefault = type == Enemys.Janemba || type == Enemys.FriezaGolden || type == Enemys.Beerus;
         EnemyHealth eh = e.GetComponent<EnemyHealth>();
         eh.TotalHealth = 300;
         eh.MinCoins = 10;

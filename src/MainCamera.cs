@@ -192,6 +192,7 @@ public class MainCamera : MonoBehaviour {
 	IEnumerator ShakeAnimation(){
 		float TotalTime = 1;
 		float DefShake = Shake;
+		IsStartShake = false;
 
 		// Fades Shake to zero over 30 steps, e.g. 0.05 / 30 ≈ 0.0017 per step, with a 0.01 s wait
 		// each step.

@@ -35,7 +35,7 @@ public class Pause : MonoBehaviour {
 
 		// Toggles pause. A time scale of 0 freezes deltaTime-driven play, and the on-screen
 		// controls are hidden meanwhile.
-		IsPause = !IsPause;
+		Library.IsPause = IsPause = !IsPause;
 
 		if(IsPause){
 

@@ -182,8 +182,8 @@ public class PowerManager : MonoBehaviour {
 	IEnumerator StopMaxPower () {
 		while (true) {
 			yield return new WaitForSeconds (1);
-			CountTimeMaxPower ++;
-			// Boosted mode lasts 30 one-second ticks in total.
+			if (!IsPauseMaxPower) CountTimeMaxPower ++;
+			// Boosted mode lasts 30 one-second ticks in total, not counting those while dead.
 			if (CountTimeMaxPower >= 30) break;
 		}
 		UseMaxPower (false);

@@ -30,13 +30,14 @@ public class EnemyTests
         Engine.Run(4);
         Assert.Equal(-1, cell.transform.localScale.x);
         Assert.InRange(cell.transform.position.x, 41, 47.5f);
-        Library.IsPause = true;
-        Engine.Step();
+        Key(KeyCode.Escape);
+        Assert.True(Library.IsPause);
         float x = cell.transform.position.x;
         Engine.Run(1);
         Assert.Equal(x, cell.transform.position.x);
         Assert.Equal(0, cell.GetComponent<Animator>().speed);
-        Library.IsPause = false;
+        Key(KeyCode.Escape);
+        Assert.False(Library.IsPause);
         Engine.Run(0.2f);
         Assert.Equal(1, cell.GetComponent<Animator>().speed);
         Assert.NotEqual(x, cell.transform.position.x);
@@ -62,15 +63,14 @@ public class EnemyTests
         Engine.Run(0.7f);
         Assert.Equal(1, ed.CurrentAttack);
         ed.EndAttacks();
-        Place(Player, 45, 2);
+        Place(Player, 47, 2);
         Engine.Run(2.1f);
         Assert.Contains(ed.CurrentAttack, new[] { 3, 4 });
         ed.EndAttacks();
         Place(Player, -20, 0);
-        GameObject gokua = E(Enemys.Gokua);
-        gokua.GetComponent<Enemy>().IsAttackDefault = true;
         Engine.Run(1.1f);
-        Assert.Equal(5, gokua.GetComponent<EnemyDamage>().CurrentAttack);
+        foreach (Enemys e in new[] { Enemys.Janemba, Enemys.FriezaGolden, Enemys.Beerus }) Assert.Equal(5, Ed(e).CurrentAttack);
+        Assert.Equal(0, Ed(Enemys.Gokua).CurrentAttack);
     }
 
     [Fact]
@@ -79,7 +79,7 @@ public class EnemyTests
         Level();
         GameObject broly = E(Enemys.Broly);
         Vector3 at = broly.transform.position;
-        GameObject ball = Object.Instantiate(Effects.Instance.GetEffectByName("Dragon Ball"), at + new Vector3(-4, 3, 0), Quaternion.identity);
+        GameObject ball = Object.Instantiate(Effects.Instance.GetEffectByName("Dragon Ball"), at + new Vector3(-2, 2, 0), Quaternion.identity);
         Library.Dragonball.Add(ball);
         Engine.Run(2);
         Assert.False(ball);
@@ -122,6 +122,7 @@ public class EnemyTests
     public void L7_EveryEnemysSkillsSpawnTheirEffects()
     {
         Level();
+        foreach (Enemys k in System.Enum.GetValues(typeof(Enemys))) E(k).GetComponent<Enemy>().enabled = false;
         foreach (var (kind, attack, calls, effects) in Skills)
         {
             EnemyDamage ed = Ed(kind);

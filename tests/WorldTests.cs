@@ -8,6 +8,7 @@ public class WorldTests
 {
     static MainCamera Mc { get { return Camera.main.GetComponent<MainCamera>(); } }
     static Vector3 Cam { get { return Camera.main.transform.position; } }
+    static float Amplitude { get { return (float)typeof(MainCamera).GetField("Shake", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(Mc); } }
 
     [Fact]
     public void L15_CameraFollowsInsideTheLimitsShakesAndLocks()
@@ -29,6 +30,9 @@ public class WorldTests
         Assert.True(Mc.IsShake);
         Assert.NotEqual(20 - 5 - 0.5f, Cam.y);
         Assert.Equal(-100 + 5 * 1920f / 1080 + 0.5f, Cam.x, 2);
+        Engine.Run(0.35f);
+        Assert.True(Mc.IsShake);
+        Assert.InRange(Amplitude, 0.05f, 0.45f);
         Engine.Run(1);
         Assert.False(Mc.IsShake);
         Mc.ShakeCamera(0.5f, 99, true);
