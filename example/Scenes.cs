@@ -261,6 +261,7 @@ public static class Scenes
         p.tag = "Player";
         p.Layer("Player").Box(1, 2);
         p.GetComponent<Rigidbody2D>().freezeRotation = true;
+        p.GetComponent<Rigidbody2D>().gravityScale = 3;
         Config cf = p.GetComponent<Config>();
         cf.Anim1 = new RuntimeAnimatorController { name = name + " 1" };
         cf.Anim2 = new RuntimeAnimatorController { name = name + " 2" };
@@ -412,8 +413,9 @@ public static class Scenes
         Make("Right", limit).Box(1, 40).At(400, 5);
         Make("Top", limit).Box(600, 1).At(150, 20);
         Make("Bottom", limit).Box(600, 1).At(150, -10);
-        GameObject ground = Make("Ground", null).Layer("Ground").Box(600, 1).At(150, -1.5f);
-        ground.tag = "Ground";
+        // The ground leaves a pit over "Check Dead" between the save point and the left wall.
+        Make("Ground", null).Layer("Ground").Box(526, 1).At(187, -1.5f).tag = "Ground";
+        Make("Ground", null).Layer("Ground").Box(66, 1).At(-117, -1.5f).tag = "Ground";
 
         // Pickups and hazards, left of the start.
         for (int i = 0; i < 7; i++) Make("Dragon Ball", null, typeof(Dragonball)).Box(0.5f, 0.5f, true).At(6 + 2 * i, 4);

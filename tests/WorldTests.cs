@@ -22,6 +22,7 @@ public class WorldTests
         Assert.Equal(10, Cam.x, 1);
         Assert.Equal(2, Cam.y, 1);
         Place(Player, -98, 18);
+        Player.GetComponent<Controller>().LockRgb();
         Engine.Run(3);
         Assert.Equal(-100 + 5 * 1920f / 1080 + 0.5f, Cam.x, 2);
         Assert.Equal(20 - 5 - 0.5f, Cam.y, 2);

@@ -1,5 +1,6 @@
 // Stand-in for Unity's 2D physics: bodies move by their velocity, colliders are axis-aligned boxes,
-// triggers, raycasts and overlaps. No gravity and no collision response. See README.md.
+// triggers, raycasts and overlaps. Gravity pulls only bodies given a gravityScale (0 by default here),
+// and the only collision response is such a body landing on a solid Ground-layer box. See README.md.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -21,6 +22,7 @@ namespace UnityEngine
     {
         Vector2 _velocity;
         public RigidbodyConstraints2D constraints;
+        public float gravityScale;
 
         public Vector2 velocity
         {
@@ -149,7 +151,14 @@ namespace UnityEngine
             foreach (GameObject g in Engine.Objects())
             {
                 Rigidbody2D r = g.GetComponent<Rigidbody2D>();
-                if (r != null && g.activeInHierarchy) g.transform.position += (Vector3)(r.velocity * dt);
+                if (r == null || !g.activeInHierarchy) continue;
+                // A frozen axis loses its velocity, and gravity (9.81 down) acts only on a free y.
+                Vector2 v = r.velocity;
+                if (r.gravityScale != 0 && (r.constraints & RigidbodyConstraints2D.FreezePositionY) == 0) v.y -= 9.81f * r.gravityScale * dt;
+                r.velocity = v;
+                Vector2 move = v * dt;
+                if (r.gravityScale != 0 && v.y < 0) move.y = Land(r, move.y);
+                g.transform.position += (Vector3)move;
             }
             Collider2D[] all = Colliders();
             Bounds[] box = all.Select(c => c.bounds).ToArray();
@@ -170,6 +179,22 @@ namespace UnityEngine
                     && pair.Item1.gameObject.activeInHierarchy && pair.Item2.gameObject.activeInHierarchy)
                     Send(pair, "OnTriggerExit2D");
             touching = now;
+        }
+
+        /// <summary>The fall dy of a body, cut short where its solid box meets the top of a solid Ground box,
+        /// where it rests with no vertical velocity.</summary>
+        static float Land(Rigidbody2D r, float dy)
+        {
+            foreach (Collider2D c in Colliders())
+                if (!c.isTrigger && c.Body == r)
+                    foreach (Collider2D ground in Colliders(LayerMask.GetMask("Ground")))
+                    {
+                        Bounds a = c.bounds, b = ground.bounds;
+                        if (ground.isTrigger || a.min.x >= b.max.x || b.min.x >= a.max.x || a.min.y < b.max.y - 1e-4f || a.min.y + dy >= b.max.y) continue;
+                        dy = b.max.y - a.min.y;
+                        r.velocity = new Vector2(r.velocity.x, 0);
+                    }
+            return dy;
         }
 
         static void Send((Collider2D a, Collider2D b) pair, string message)
