@@ -26,7 +26,9 @@ static class Host
     public static PowerManager Pm { get { return Player.GetComponent<PowerManager>(); } }
     public static Controller Ctl { get { return Player.GetComponent<Controller>(); } }
     public static Config Cf { get { return Player.GetComponent<Config>(); } }
-    public static int Health { get { return (int)typeof(HealthManager).GetField("CurrentHealth", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(Hm); } }
+    public static int Health { get { return (int)Private(Hm, "CurrentHealth"); } }
+    /// <summary>A private field's value, for state that the scripts keep to themselves.</summary>
+    public static object Private(object o, string field) { return o.GetType().GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(o); }
     public static void Place(GameObject g, float x, float y) { g.transform.position = new Vector3(x, y, 0); }
     public static bool State(GameObject g, string name) { return g.GetComponent<Animator>().GetCurrentAnimatorStateInfo(0).IsName(name); }
     public static bool State(string path, string name) { return State(O(path), name); }

@@ -1,5 +1,4 @@
 using System.Linq;
-using System.Reflection;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -30,7 +29,7 @@ public class PlayerTests
         Assert.Equal("03", Text("Information/Hearts/Text"));
         Assert.Equal("00", Text("Information/Coins/Text"));
         Assert.Equal("00", Text("Information/Balls/Text"));
-        var cache = (System.Collections.IList)typeof(Effects).GetField("_Effects", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(Effects.Instance);
+        var cache = (System.Collections.IList)Private(Effects.Instance, "_Effects");
         Assert.Contains(cache.Cast<GameObject>(), g => g.name == "Tron vang");
         NoErrors();
     }

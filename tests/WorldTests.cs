@@ -8,7 +8,7 @@ public class WorldTests
 {
     static MainCamera Mc { get { return Camera.main.GetComponent<MainCamera>(); } }
     static Vector3 Cam { get { return Camera.main.transform.position; } }
-    static float Amplitude { get { return (float)typeof(MainCamera).GetField("Shake", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(Mc); } }
+    static float Amplitude { get { return (float)Private(Mc, "Shake"); } }
 
     [Fact]
     public void L15_CameraFollowsInsideTheLimitsShakesAndLocks()
