@@ -8,13 +8,11 @@ public class Alert : MonoBehaviour {
 	public bool IsShow;
 
 	/// <summary>
-	/// Registered in Awake so other scripts can reach Library.alert during their own Start.
+	/// Registered in Awake, with its Text, so other scripts can show a message during their own
+	/// Start.
 	/// </summary>
 	private void Awake() {
 		Library.alert = this;
-	}
-
-	void Start () {
 		text = GetComponent<Text>();
 	}
 

@@ -462,10 +462,10 @@ public class Enemy : MonoBehaviour
         {
             return;
         }
-        if (Dragonball != null && !IsDragonball)
+        if (Dragonball != null && (!IsDragonball || Player != Dragonball.transform))
         {
-            // The orb replaces the chase target with tight 0.2 distances; the saved defaults are
-            // restored by UnlockChaseDragonball once the orb is gone.
+            // The orb, or a newly chosen one, replaces the chase target with tight 0.2 distances;
+            // the saved defaults are restored by UnlockChaseDragonball once the orb is gone.
             Player = Dragonball.transform;
             DistancePlayerX = DistancePlayerY = 0.2f;
             IsDragonball = true;

@@ -37,13 +37,16 @@ public class EnemyHealth : MonoBehaviour
     }
     public void TakeDamage(int Damage, float Knock, int Percent)
     {
+        // A dead enemy takes no more damage, so its coins and kill are credited once.
+        if (IsDead)
+            return;
         if (Library.ShowDamages)
         {
             th.ShowEffect(Damage, Percent);
         }
         IsHit = false;
-        // On death, coins and the kill count are credited once here, everything is frozen and
-        // health clamps to 0; further hits return before knockback.
+        // On death, coins and the kill count are credited here, everything is frozen and health
+        // clamps to 0.
         CurrentHealth -= Damage;
         if (CurrentHealth <= 0)
         {

@@ -189,7 +189,8 @@ public class LevelSelect : MonoBehaviour {
 	void SetbtonOpen() {
 		IsCompleteOpen = !IsCompleteOpen;
 		SetActiveButtons(IsCompleteOpen);
-        SetButtons();
+		if(IsCompleteOpen)
+			SetButtons();
 	}
 
 	public void OnOpen() {

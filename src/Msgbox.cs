@@ -191,14 +191,17 @@ public class Msgbox : MonoBehaviour {
 
 	public void BtYes(){
 
+		// Only the click that starts the close picks the answer.
+		if(IsShow)
+			msgBoxAction = MsgBoxActions.Yes;
 		OnClickClose();
-		msgBoxAction = MsgBoxActions.Yes;
 	}
 
 	public void BtNo(){
 
+		if(IsShow)
+			msgBoxAction = MsgBoxActions.No;
 		OnClickClose();
-		msgBoxAction = MsgBoxActions.No;
 	}
 
 	void OnClickClose(){

@@ -65,6 +65,10 @@ public class Store : MonoBehaviour {
 
 		CountWaitTime = 0;
 
+		// Closed before the first arrival: the wait that OnOpen halved is doubled back.
+		if(FisrtReview)
+			WaitReview *= 2;
+
 		IsNextReview = FisrtReview = true;
 	}
 
@@ -373,7 +377,7 @@ public class Store : MonoBehaviour {
 
 	public void OnOpen(){
 
-		// Halves on every open, and the first arrival doubles it back.
+		// Halves on every open, and the first arrival (or a close before it) doubles it back.
 		WaitReview /=2;
 
 		IsCancelAutoReview = false;

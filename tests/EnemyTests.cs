@@ -79,8 +79,14 @@ public class EnemyTests
         Level();
         GameObject broly = E(Enemys.Broly);
         Vector3 at = broly.transform.position;
+        GameObject first = Object.Instantiate(Effects.Instance.GetEffectByName("Dragon Ball"), at + new Vector3(-2, 2, 0), Quaternion.identity);
+        Library.Dragonball.Add(first);
+        Engine.Step();
+        Place(first, at.x + 30, at.y);
         GameObject ball = Object.Instantiate(Effects.Instance.GetEffectByName("Dragon Ball"), at + new Vector3(-2, 2, 0), Quaternion.identity);
         Library.Dragonball.Add(ball);
+        Engine.Step();
+        Object.Destroy(first);
         Engine.Run(2);
         Assert.False(ball);
         Assert.NotNull(broly.GetComponent<ThemNgoc>());

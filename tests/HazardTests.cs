@@ -37,6 +37,10 @@ public class HazardTests
         Assert.Equal(1, Library.Totalkill);
         Assert.True(raditz.GetComponent<Animator>().GetCurrentAnimatorStateInfo(0).IsName("Dead"));
         Assert.StartsWith("  Critical", raditz.transform.FindChild("UI").GetChild(2).FindChild("Text").GetComponent<Text>().text);
+        int coins = Library.Coins;
+        eh.TakeDamage(50, 5, 100);
+        Assert.Equal(1, Library.Totalkill);
+        Assert.Equal(coins, Library.Coins);
         Engine.Run(0.5f);
         Assert.Equal(Library.Coins.ToString("00"), Text("Information/Coins/Text"));
         raditz.SendMessage("OnDestroyThis");

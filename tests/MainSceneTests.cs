@@ -241,6 +241,12 @@ public class MainSceneTests
         Msgbox.Instance.Show("Sure?", MsgboxButtons.YesNo, b => answer = b);
         Answer("No");
         Assert.False(answer);
+        Msgbox.Instance.Show("Sure?", MsgboxButtons.YesNo, b => answer = b);
+        Send("UI/Msgbox", "CloseMsgBox");
+        Click("UI/Msgbox/Info/Yes");
+        Click("UI/Msgbox/Info/No");
+        Send("UI/Msgbox", "CloseMsgBox");
+        Assert.True(answer);
         Assert.Equal(1, ok);
     }
 
@@ -300,5 +306,8 @@ public class MainSceneTests
         Library.alert.ClearAlert();
         Assert.Null(Text("Alert"));
         Assert.False(Library.alert.IsShow);
+        new GameObject("Alert", typeof(Text), typeof(Alert));
+        Library.alert.Show("before its Start", 1);
+        Assert.Equal("before its Start", Library.alert.GetComponent<Text>().text);
     }
 }
