@@ -3,7 +3,6 @@ using UnityEngine.Advertisements;
 using GoogleMobileAds.Api;
 using UnityEngine.SceneManagement;
 using System.Collections;
-using System;
 
 public enum ADSActions {
     Revival,
@@ -84,7 +83,7 @@ public class Ads : MonoBehaviour {
                         Library.CoolDownFreeCoins = 60;
                         // Decrements once per second, so 60 lasts about a minute.
                         StartCoroutine(CooldownFreeCoins());
-                        Msgbox.Instance.Show("You've just received 100 coins.", MsgboxButtons.OK, MsgboxStatus.Information, new Action(CallbackExit));
+                        Msgbox.Instance.Show("You've just received 100 coins.", MsgboxButtons.OK, MsgboxStatus.Information, CallbackExit);
                     }
                 }
                 break;

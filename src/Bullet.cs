@@ -48,7 +48,7 @@ public class Bullet : MonoBehaviour {
 			}
 
 			if (EffectExplosion.Length != 0) {
-				GameObject a = Instantiate (Effects.Instance.GetEffectByName(EffectExplosion), transform.position, Quaternion.identity) as GameObject;
+				GameObject a = Instantiate (Effects.Instance.GetEffectByName(EffectExplosion), transform.position, Quaternion.identity);
 				// UntilFx needs the effect prefab to carry an UntilEffect, and the enemy that was
 				// hit is handed to it.
 				if (UntilFx == true) {

@@ -40,7 +40,7 @@ public class Bullet2 : MonoBehaviour {
 		}else{
 			NextTime = 0;
 			TotalX += XDistance;
-			GameObject obj = Instantiate (body, body.transform.position, Quaternion.identity) as GameObject;
+			GameObject obj = Instantiate (body, body.transform.position, Quaternion.identity);
 			obj.transform.SetParent(transform);
 			obj.transform.localScale = Vector3.one;
 			obj.transform.localPosition = new Vector2 (TotalX, body.transform.localPosition.y);

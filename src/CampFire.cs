@@ -36,7 +36,7 @@ public class CampFire : MonoBehaviour {
 			CountTimeEffect += Time.deltaTime;
 			if (CountTimeEffect >= TimeCreateEffect) {
 				Vector2 Position = new Vector2 (player.position.x, player.position.y + FixEffectPositionY);
-				GameObject clone = Instantiate (Effects.Instance.GetEffectByName ("Hieu ung tan cong"),Position, Quaternion.identity) as GameObject;
+				GameObject clone = Instantiate (Effects.Instance.GetEffectByName ("Hieu ung tan cong"),Position, Quaternion.identity);
 				clone.transform.SetParent (player);
 				CountTimeEffect = 0;
 			}

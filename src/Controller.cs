@@ -91,7 +91,7 @@ public class Controller : MonoBehaviour {
     {
         // IsRealGround holds the physical contact, while the returned value may be forced to true
         // below when the body is locked in the air.
-        bool g = IsRealGround = (bool)Physics2D.OverlapCircle(Bottom.position, 0.1F, MaskGround);
+        bool g = IsRealGround = Physics2D.OverlapCircle(Bottom.position, 0.1F, MaskGround);
         // The landing animation plays only after the body has been airborne at least once since
         // the last landing, marked by IsDustDrop.
         if (g && IsJump && IsDustDrop)
@@ -258,7 +258,7 @@ public class Controller : MonoBehaviour {
 
     void Dustjump()
     {
-        GameObject effect = (GameObject)Instantiate(Effects.Instance.GetEffectByName("Dust jump"), transform.position, Quaternion.identity);
+        GameObject effect = Instantiate(Effects.Instance.GetEffectByName("Dust jump"), transform.position, Quaternion.identity);
         effect.transform.SetParent(this.transform);
         effect.transform.localPosition = new Vector2(0,PointYDust);
         // Parenting then unparenting places the dust at a local offset respecting the player's

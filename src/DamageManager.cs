@@ -84,7 +84,7 @@ public class DamageManager : MonoBehaviour {
                 Vector3 randomSphere = Vector3.zero;
                 if (RandomEffectPoints[i])
                     randomSphere = Random.insideUnitSphere * 0.6F;
-                GameObject effect = (GameObject)Instantiate(Effects.Instance.GetEffectByName(FX_Name), enemy.transform.position + randomSphere, Quaternion.identity);
+                GameObject effect = Instantiate(Effects.Instance.GetEffectByName(FX_Name), enemy.transform.position + randomSphere, Quaternion.identity);
                 if (SetParentFX)
                     effect.transform.SetParent(enemy.transform);
             }

@@ -224,7 +224,7 @@ public class EnemyAttacks : MonoBehaviour
                         hm.TakeDamage(ed.Damages[Index], ed.Knocks[Index] * transform.localScale.x, ed.CurrentAttack, false);
                         // The hit effect is parented to the player so it moves with them after
                         // this enemy is destroyed.
-                        GameObject hitClone = Instantiate(Effects.Instance.GetEffectByName(ed._Effects[Index]), player.position, Quaternion.identity) as GameObject;
+                        GameObject hitClone = Instantiate(Effects.Instance.GetEffectByName(ed._Effects[Index]), player.position, Quaternion.identity);
                         hitClone.transform.SetParent(player);
                         Destroy(this.gameObject);
                     }
@@ -551,7 +551,7 @@ public class EnemyAttacks : MonoBehaviour
     /// </summary>
     private GameObject Instances(Vector2 point, string name, Vector3 New_rotation, bool UsedSkillScript = false, int Script = 1)
     {
-        GameObject instacneClone = Instantiate(Effects.Instance.GetEffectByName(name), transform.position, Quaternion.identity) as GameObject;
+        GameObject instacneClone = Instantiate(Effects.Instance.GetEffectByName(name), transform.position, Quaternion.identity);
         if (temp == null)
         {
             if (Script != 3)

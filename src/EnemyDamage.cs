@@ -86,7 +86,7 @@ public class EnemyDamage : MonoBehaviour {
             if (IsUseKnock)
                 Per = 10;
             hm.TakeDamage(Damages[Index], Knocks[Index] * transform.localScale.x, Per, false);
-            GameObject hitClone = Instantiate(Effects.Instance.GetEffectByName(_Effects[Index]), hitInfo.point, Quaternion.identity) as GameObject;
+            GameObject hitClone = Instantiate(Effects.Instance.GetEffectByName(_Effects[Index]), hitInfo.point, Quaternion.identity);
             if (SetParentFX)
                 hitClone.transform.SetParent(hitInfo.transform);
         }

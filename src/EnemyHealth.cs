@@ -96,7 +96,7 @@ public class EnemyHealth : MonoBehaviour
     }
     void UpdateHealthBar()
     {
-        float ScaleX = ((float)CurrentHealth / (float)TotalHealth);
+        float ScaleX = ((float)CurrentHealth / TotalHealth);
         HealthBar.transform.localScale = new Vector3(ScaleX, 1, 1);
     }
     IEnumerator StopKnock()

@@ -44,7 +44,7 @@ public class Fire : MonoBehaviour {
 		if (other.CompareTag ("Player") && IsPlayer == false) {
 			IsPlayer = true;
 			hm.TakeDamage(Damage, 0, 10);
-			GameObject FX = Instantiate(Effects.Instance.GetEffectByName(Effect), new Vector2(transform.position.x, player.position.y), Quaternion.identity) as GameObject;
+			GameObject FX = Instantiate(Effects.Instance.GetEffectByName(Effect), new Vector2(transform.position.x, player.position.y), Quaternion.identity);
 			FX.transform.SetParent(player);
 			sm.PlaySound(18, 5, true, false);
 			Destroy(this.gameObject);

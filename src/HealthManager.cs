@@ -204,7 +204,7 @@ public class HealthManager : MonoBehaviour {
 	private void OnRevivelPlayer () {
 		// Undoes the position freeze set on death while keeping rotation frozen.
 		rgb.constraints = RigidbodyConstraints2D.FreezeRotation;
-		transform.position = (Vector3)Library.Point;
+		transform.position = Library.Point;
 		CurrentHealth = TotalHealth;
 		HealthBar.localScale = Vector3.one;
 		IsDead = IsHit = false;

@@ -1,6 +1,4 @@
 using UnityEngine;
-using Vector2 = UnityEngine.Vector2;
-using Vector3 = UnityEngine.Vector3;
 
 public class RockMove : MonoBehaviour
 {

@@ -25,7 +25,7 @@ public class TakeHP : MonoBehaviour {
 			// Scale above 100% is cut to a third, e.g. 150 gives 116, so the scale is 1.16.
 			Percent = 100 + aa / 3;
 		}
-		GameObject Effect = Instantiate (this.Effect, Vector3.zero, this.Effect.transform.rotation) as GameObject;
+		GameObject Effect = Instantiate (this.Effect, Vector3.zero, this.Effect.transform.rotation);
 		Effect.transform.SetParent (transform);
 		Effect.transform.localPosition = Vector3.zero;
 		float a = (float)Percent / 100;

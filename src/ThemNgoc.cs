@@ -7,7 +7,7 @@ public class ThemNgoc : MonoBehaviour {
 	/// </summary>
 	public void Init() {
 		GameObject g;
-		g = Instantiate(Effects.Instance.GetEffectByName("Dragon Ball"), transform.position, Quaternion.identity) as GameObject;
+		g = Instantiate(Effects.Instance.GetEffectByName("Dragon Ball"), transform.position, Quaternion.identity);
 		Library.Dragonball.Add(g);
 		Destroy(gameObject);
 	}
