@@ -174,8 +174,7 @@ public class Config : MonoBehaviour {
         List<int> cDamages = new List<int>();
         foreach(int i in Damages)
         {
-            int kq = i + (int)((i / 100F)*(5 * (CurrentLevel - 1)));
-            cDamages.Add(kq);
+            cDamages.Add(i + (int)((i / 100F)*(5 * (CurrentLevel - 1))));
         }
         return cDamages.ToArray();
     }

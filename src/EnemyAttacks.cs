@@ -408,14 +408,12 @@ public class EnemyAttacks : MonoBehaviour
                         temp.transform.localPosition = new Vector2(1.35f, -0.159f);
                     }
                     eh.IsKnock = false;
-                    float ValueX = 0.5f;
                     float RotationZ = 30;
                     for (int i = 0; i < 3; i++)
                     {
                         // The offset is zero because the parent is the anchor, which already holds
-                        // the muzzle position; ValueX is not used in this loop.
+                        // the muzzle position.
                         Instances(Vector2.zero, "Dan tim", new Vector3(0, 0, RotationZ), true, 4);
-                        ValueX -= 0.5f;
                         RotationZ -= 30;
                     }
                     yield return new WaitForSeconds(0.1f);

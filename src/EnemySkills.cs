@@ -10,9 +10,6 @@ public class EnemySkills : MonoBehaviour {
 	void TakeDamage(int SetParentFX){
 		if (ed == null)
 			return;
-		bool Parent = false;
-		if (SetParentFX == 1)
-			Parent = true;
-		ed.HandledDamage (Parent,false);
+		ed.HandledDamage (SetParentFX == 1,false);
 	}
 }

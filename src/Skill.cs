@@ -14,12 +14,9 @@ public class Skill : MonoBehaviour {
 	/// Called from an animation event, and 1 means the effect is parented.
 	/// </summary>
 	void TakeDamage(int SetParentFX){
-		bool Parent = false;
 		if(UsedFlash == true){
 			fl.OnFlashLight();
 		}
-		if (SetParentFX == 1)
-			Parent = true;
-		dm.Damages (Parent);
+		dm.Damages (SetParentFX == 1);
 	}
 }

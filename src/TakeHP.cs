@@ -21,9 +21,8 @@ public class TakeHP : MonoBehaviour {
 		if (Percent == 150)
 			Text = "  Critical\n";
 		if (Percent > 100) {
-			int aa = Percent - 100;
 			// Scale above 100% is cut to a third, e.g. 150 gives 116, so the scale is 1.16.
-			Percent = 100 + aa / 3;
+			Percent = 100 + (Percent - 100) / 3;
 		}
 		GameObject Effect = Instantiate (this.Effect, Vector3.zero, this.Effect.transform.rotation);
 		Effect.transform.SetParent (transform);

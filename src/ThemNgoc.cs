@@ -6,9 +6,7 @@ public class ThemNgoc : MonoBehaviour {
 	/// spawner.
 	/// </summary>
 	public void Init() {
-		GameObject g;
-		g = Instantiate(Effects.Instance.GetEffectByName("Dragon Ball"), transform.position, Quaternion.identity);
-		Library.Dragonball.Add(g);
+		Library.Dragonball.Add(Instantiate(Effects.Instance.GetEffectByName("Dragon Ball"), transform.position, Quaternion.identity));
 		Destroy(gameObject);
 	}
 }
