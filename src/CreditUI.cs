@@ -23,7 +23,7 @@ public class CreditUI : MonoBehaviour {
 	   if(AutoScroll) {
             // Moves from the top (1) to the bottom (0) by 0.0001 per frame: about 10000 frames, or
             // about 167 s at 60 fps, to scroll the whole list.
-            NewPosition = Vector2.MoveTowards(NewPosition, new Vector2(0, 0), 0.0001f); 
+            NewPosition = Vector2.MoveTowards(NewPosition, Vector2.zero, 0.0001f); 
             scrollRect.verticalNormalizedPosition = NewPosition.y; 
         }
 	}
