@@ -123,10 +123,10 @@ public class Buttons : MonoBehaviour {
 		OnClose = false;
 	}
 
-	void OnApplicationFocus(bool hasFoces) {
+	void OnApplicationFocus(bool hasFocus) {
 		// OnAction is false only after an action has run, so focus coming back at other times
 		// leaves the menu as it is.
-		if(hasFoces && !OnAction) {
+		if(hasFocus && !OnAction) {
 			if(IsMoreGames) {
 				OnOpen();
 			}

@@ -15,14 +15,14 @@ public class DamageManager : MonoBehaviour {
     public bool[] Singletons;
     public bool[] RandomEffectPoints;
 
-    LayerMask EnemmyMask;
+    LayerMask EnemyMask;
 
 	void Start()
     {
         ctl = GetComponent<Controller>();
         right = transform.FindChild("Right");
         sm = GameObject.Find("Sound Manager").GetComponent<SoundManager>();
-        EnemmyMask = LayerMask.GetMask("Enemy","Bird");
+        EnemyMask = LayerMask.GetMask("Enemy","Bird");
     }
 
     /// <summary>
@@ -34,7 +34,7 @@ public class DamageManager : MonoBehaviour {
     {
         int i = ctl.CurrentDefAttack - 1;
         // Casts from the Right point in the facing direction, set by the sign of localScale.x.
-        RaycastHit2D[] hits = Physics2D.RaycastAll(right.position, (Vector2.right * transform.localScale.x), Distances[i], EnemmyMask);
+        RaycastHit2D[] hits = Physics2D.RaycastAll(right.position, (Vector2.right * transform.localScale.x), Distances[i], EnemyMask);
         if (hits.Length != 0)
         {
             if(ctl.CurrentAttack <= 2)

@@ -9,7 +9,7 @@ public class Dragonball : MonoBehaviour {
 	private Information information;
 	private Transform Balls;
 	private bool IsMove, IsEnemy;
-	private float MaxDistaceDelta = 0.2f;
+	private float MaxDistanceDelta = 0.2f;
 	
 	void Start () {
 		Transform info = GameObject.Find ("Information").transform;
@@ -41,7 +41,7 @@ public class Dragonball : MonoBehaviour {
 	
 	void Update () {
 		if (IsMove) {
-			transform.position = Vector2.MoveTowards (transform.position, Balls.position, MaxDistaceDelta);
+			transform.position = Vector2.MoveTowards (transform.position, Balls.position, MaxDistanceDelta);
 			// Exact equality works because MoveTowards lands on the target in its final step.
 			if ((Vector2)transform.position == (Vector2)Balls.position) {
 				Balls.transform.parent.GetComponent<Animator>().Play("Changed");

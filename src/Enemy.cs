@@ -22,7 +22,7 @@ public class Enemy : MonoBehaviour
     //CoRoutine
     private Coroutine _WaitComeBack;
     private Coroutine _WaitUsedSkill;
-    private Coroutine _WaitAtackDefault;
+    private Coroutine _WaitAttackDefault;
     //Transform
     private Transform Player;
     private Transform DefPlayer;
@@ -376,17 +376,17 @@ public class Enemy : MonoBehaviour
         // Skills Default
         if (!IsPlayer && IsAttackDefault && !IsWaitAttackDefault && ed.CurrentAttack == 0 && !IsWaitComeBack)
         {
-            _WaitAtackDefault = StartCoroutine(WaitAtackDefault());
+            _WaitAttackDefault = StartCoroutine(WaitAttackDefault());
         }
         else if (IsPlayer && IsWaitAttackDefault && IsAttackDefault)
         {
-            StopCoroutine(_WaitAtackDefault);
+            StopCoroutine(_WaitAttackDefault);
             eh.IsKnock = true;
             IsWaitAttackDefault = false;
         }
     }
 
-    IEnumerator WaitAtackDefault()
+    IEnumerator WaitAttackDefault()
     {
         IsWaitAttackDefault = true;
         yield return new WaitForSeconds(Random.Range(_RdAttackDefault.x, _RdAttackDefault.y));
@@ -474,13 +474,13 @@ public class Enemy : MonoBehaviour
         {
             UnlockChaseDragonball();
         }
-        int DragonBall = Library.Dragonball.Count;
+        int TotalDragonBall = Library.Dragonball.Count;
         // The orb list is rescanned only when its count changes, so an orb is chosen once per
         // change, not every frame.
-        if (DragonBall != DefTotalDragonBall)
+        if (TotalDragonBall != DefTotalDragonBall)
         {
             Dragonball = CheckDragonBall();
-            DefTotalDragonBall = DragonBall;
+            DefTotalDragonBall = TotalDragonBall;
         }
         else
         {
@@ -496,10 +496,10 @@ public class Enemy : MonoBehaviour
             if (item != null)
             {
                 Transform obj = item.transform;
-                bool IsPlayer = obj.position.x > Trai.position.x + FixPointX && obj.position.x < Phai.position.x - FixPointX
+                bool IsInside = obj.position.x > Trai.position.x + FixPointX && obj.position.x < Phai.position.x - FixPointX
                     && obj.position.y > Duoi.position.y + FixPointY && obj.position.y < Tren.position.y - FixPointY;
 
-                if (IsPlayer)
+                if (IsInside)
                 {
                     list.Add(item);
                 }

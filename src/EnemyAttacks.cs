@@ -47,7 +47,7 @@ public class EnemyAttacks : MonoBehaviour
     /// Spawn anchor for Beerus attack 5; while it exists, every effect from Instances is parented
     /// to it instead of to this enemy.
     /// </summary>
-    private GameObject temp;
+    private GameObject anchor;
     void Start()
     {
         ed = GetComponent<EnemyDamage>();
@@ -159,10 +159,10 @@ public class EnemyAttacks : MonoBehaviour
                 {
                     PlayAudio(11);
                     eh.IsKnock = false;
-                    GameObject Tiaxanhkill3Clone = Instances(new Vector2(0.35f, 0.38f), "Tia tim skill", Vector3.zero, true);
+                    GameObject TiatimskillClone = Instances(new Vector2(0.35f, 0.38f), "Tia tim skill", Vector3.zero, true);
                     while (true)
                     {
-                        if(Tiaxanhkill3Clone == null)
+                        if(TiatimskillClone == null)
                         {
                             break;
                         }
@@ -322,12 +322,12 @@ public class EnemyAttacks : MonoBehaviour
                     eh.IsKnock = false;
                     // Three projectiles fan out: offsets y 0.5, 0, -0.5 with rotations 30, 0, -30
                     // degrees.
-                    float ValueX = 0.5f;
+                    float ValueY = 0.5f;
                     float RotationZ = 30;
                     for (int i = 0; i < 3; i++)
                     {
-                        Instances(new Vector2(1.35f, ValueX), "Dan tim", new Vector3(0,0, RotationZ), true, 4);
-                        ValueX -= 0.5f;
+                        Instances(new Vector2(1.35f, ValueY), "Dan tim", new Vector3(0,0, RotationZ), true, 4);
+                        ValueY -= 0.5f;
                         RotationZ -= 30;
                     }
                     yield return new WaitForSeconds(0.5f);
@@ -367,15 +367,15 @@ public class EnemyAttacks : MonoBehaviour
                 {
                     eh.IsKnock = false;
                     GameObject DanEnemyClone = Instances(new Vector2(1.651f, 0), "Dan_enemy", Vector3.zero, true, 4);
-                    Rigidbody2D rgb = DanEnemyClone.GetComponent<Rigidbody2D>();
-                    if(rgb)
+                    Rigidbody2D DanEnemyRgb = DanEnemyClone.GetComponent<Rigidbody2D>();
+                    if(DanEnemyRgb)
                     {
-                        rgb.constraints = RigidbodyConstraints2D.FreezeAll;
+                        DanEnemyRgb.constraints = RigidbodyConstraints2D.FreezeAll;
                     }
                     yield return new WaitForSeconds(0.2f);
-                    if (rgb)
+                    if (DanEnemyRgb)
                     {
-                        rgb.constraints = RigidbodyConstraints2D.FreezePositionX;
+                        DanEnemyRgb.constraints = RigidbodyConstraints2D.FreezePositionX;
                     }
                     yield return new WaitForSeconds(0.3f);
                     ed.EndAttacks();
@@ -402,10 +402,10 @@ public class EnemyAttacks : MonoBehaviour
                     PlayAudio(19);
                     if (Count == 1)
                     {
-                        temp = new GameObject("Temp");
-                        temp.transform.SetParent(transform);
-                        temp.transform.localScale = Vector3.one;
-                        temp.transform.localPosition = new Vector2(1.35f, -0.159f);
+                        anchor = new GameObject("Temp");
+                        anchor.transform.SetParent(transform);
+                        anchor.transform.localScale = Vector3.one;
+                        anchor.transform.localPosition = new Vector2(1.35f, -0.159f);
                     }
                     eh.IsKnock = false;
                     float RotationZ = 30;
@@ -420,7 +420,7 @@ public class EnemyAttacks : MonoBehaviour
                     anim.speed = 1;
                     if(Count == 3)
                     {
-                        Destroy(temp);
+                        Destroy(anchor);
                         Count = 0;
                         ed.EndAttacks();
                     }
@@ -549,69 +549,69 @@ public class EnemyAttacks : MonoBehaviour
     /// </summary>
     private GameObject Instances(Vector2 point, string name, Vector3 New_rotation, bool UsedSkillScript = false, int Script = 1)
     {
-        GameObject instacneClone = Instantiate(Effects.Instance.GetEffectByName(name), transform.position, Quaternion.identity);
-        if (temp == null)
+        GameObject instanceClone = Instantiate(Effects.Instance.GetEffectByName(name), transform.position, Quaternion.identity);
+        if (anchor == null)
         {
             if (Script != 3)
             {
-                instacneClone.transform.SetParent(transform);
+                instanceClone.transform.SetParent(transform);
             }
             else
             {
-                instacneClone.transform.SetParent(player);
+                instanceClone.transform.SetParent(player);
             }
         }
         else
         {
-            instacneClone.transform.SetParent(temp.transform);
+            instanceClone.transform.SetParent(anchor.transform);
         }
         if (Script != 3)
         {
-            instacneClone.transform.localPosition = point;
+            instanceClone.transform.localPosition = point;
         }
         else
         {
             // Attached to the player, the offset's x is mirrored by the player's facing so the
             // effect appears on the side facing this enemy.
-            instacneClone.transform.localPosition = new Vector2(point.x * -player.transform.localScale.x, point.y);
+            instanceClone.transform.localPosition = new Vector2(point.x * -player.transform.localScale.x, point.y);
         }
         // Facing comes from the parent's scale, so the clone's own x scale is made positive; for
         // Script 3 it takes the player's sign instead.
-        float x = Mathf.Abs(instacneClone.transform.localScale.x);
+        float x = Mathf.Abs(instanceClone.transform.localScale.x);
         if (Script == 3)
             x *= player.transform.localScale.x;
-        instacneClone.transform.localScale = new Vector3(x, instacneClone.transform.localScale.y, instacneClone.transform.localScale.z);
+        instanceClone.transform.localScale = new Vector3(x, instanceClone.transform.localScale.y, instanceClone.transform.localScale.z);
         if (New_rotation != Vector3.zero)
         {
-            instacneClone.transform.localRotation = Quaternion.Euler(New_rotation);
+            instanceClone.transform.localRotation = Quaternion.Euler(New_rotation);
         }
         if(Script == 4)
         {
             // Unparented after placement, so the projectile keeps its world position and facing
             // but no longer follows the enemy.
-            instacneClone.transform.SetParent(null);
+            instanceClone.transform.SetParent(null);
         }
         if (UsedSkillScript)
         {
             if (Script == 1)
             {
-                instacneClone.GetComponent<EnemySkills>().ed = ed;
+                instanceClone.GetComponent<EnemySkills>().ed = ed;
             }
             else if (Script == 2)
             {
-                instacneClone.GetComponent<Bullet2>().ed = ed;
+                instanceClone.GetComponent<Bullet2>().ed = ed;
             }
             else if (Script == 3)
             {
-                instacneClone.GetComponent<Bullet3>().ed = ed;
+                instanceClone.GetComponent<Bullet3>().ed = ed;
             }
             else if (Script == 4)
             {
-                instacneClone.GetComponent<Bullet4>().ed = ed;
+                instanceClone.GetComponent<Bullet4>().ed = ed;
             }
         }
-        AddEffectClones(instacneClone);
-        return instacneClone;
+        AddEffectClones(instanceClone);
+        return instanceClone;
     }
     private void PlayAudio(int Index)
     {

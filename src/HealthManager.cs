@@ -12,7 +12,7 @@ public class HealthManager : MonoBehaviour {
 	private Animator anim;
 	private Animator animText;
 	private Rigidbody2D rgb;
-	private Information infomation;
+	private Information information;
 	private ParticleSystem BuffHP;
 	private ParticleSystem RevivalFX;
 	private ParticleSystem DeadFX;
@@ -41,11 +41,11 @@ public class HealthManager : MonoBehaviour {
 		ctl = GetComponent<Controller>();
 		anim = GetComponent<Animator>();
 		rgb = GetComponent<Rigidbody2D>();
-		infomation = GameObject.Find("Information").GetComponent<Information>();
+		information = GameObject.Find("Information").GetComponent<Information>();
 		BuffHP = transform.FindChild("Buff HP").GetComponent<ParticleSystem>();
 		RevivalFX = transform.FindChild("Revival").GetComponent<ParticleSystem>();
 		DeadFX = transform.FindChild ("Dead").GetComponent<ParticleSystem>();
-		Transform ihb = infomation.transform.FindChild ("HealthBar");
+		Transform ihb = information.transform.FindChild ("HealthBar");
 		HealthBar = ihb.FindChild("Life");
 		animText = ihb.FindChild ("Thealth").GetComponent<Animator>();
 		sm = GameObject.Find ("Sound Manager").GetComponent<SoundManager>();
@@ -55,7 +55,7 @@ public class HealthManager : MonoBehaviour {
 		Level = transform.FindChild ("Level").GetChild (0);
 
 		CurrentHealth = TotalHealth;
-		infomation.ChangedHearts(TotalHeart,0);
+		information.ChangedHearts(TotalHeart,0);
 		StartCoroutine (PlayRevivalFX());
 	}
 
@@ -65,7 +65,7 @@ public class HealthManager : MonoBehaviour {
 		float ihb = 1 - hb;
 		// Hearts are redrawn only when the fraction changes, not every frame.
 		if (ihb != DefPercentMask) {
-			infomation.ChangedHearts(TotalHeart,ihb);
+			information.ChangedHearts(TotalHeart,ihb);
 			DefPercentMask = ihb;
 		}
 
@@ -188,7 +188,7 @@ public class HealthManager : MonoBehaviour {
 		TotalHeart --;
 		// Each death costs one heart; at zero the lose menu shows and no revival is scheduled.
 		if (TotalHeart != 0) StartCoroutine (_WaitRevivalPlayer());
-		else infomation.ShowLoseMenu(true);
+		else information.ShowLoseMenu(true);
 	}
 
 	IEnumerator _WaitRevivalPlayer () {
@@ -198,10 +198,10 @@ public class HealthManager : MonoBehaviour {
 		// Checked again after the wait so a lose state reached meanwhile stops the revival.
 		if (TotalHeart == 0) yield break;
 		yield return new WaitForSeconds (0.8f);
-		OnRevivelPlayer ();
+		OnRevivalPlayer ();
 	}
 	
-	private void OnRevivelPlayer () {
+	private void OnRevivalPlayer () {
 		// Undoes the position freeze set on death while keeping rotation frozen.
 		rgb.constraints = RigidbodyConstraints2D.FreezeRotation;
 		transform.position = Library.Point;
@@ -236,7 +236,7 @@ public class HealthManager : MonoBehaviour {
 	public void PlusHeart () {
 		// Adds a life and revives at once, restoring full health.
 		TotalHeart ++;
-		OnRevivelPlayer();
+		OnRevivalPlayer();
 	}
 	
 	void Update () {

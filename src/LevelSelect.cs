@@ -4,7 +4,7 @@ using UnityEngine.UI;
 public class LevelSelect : MonoBehaviour {
 	Animator anim;
 	Buttons buttons;
-	Loading loding;
+	Loading loading;
 	Image Next, Back;
 	Button BtNext, BtBack;
 	Transform Levels, Pages;

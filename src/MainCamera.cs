@@ -23,7 +23,7 @@ public class MainCamera : MonoBehaviour {
 	float			Shake = 0.05f;
 	public float	SmoothTimeX, SmoothTimeY;
 	float			DefSmoothTimeX, DefSmoothTimeY;
-	float			Right,Left,Top,Bottom, FixPositonY;
+	float			Right,Left,Top,Bottom, FixPositionY;
 	[HideInInspector]
 	public bool		LeftCamera = false,
 					MoveCamera, IsShake, ShakeRuning, IsLockCamera,
@@ -66,7 +66,7 @@ public class MainCamera : MonoBehaviour {
 		this.RightX = Left.transform.position.x + Left.GetComponent<BoxCollider2D>().size.x / 2;
 		this.LeftX = Right.transform.position.x - Right.GetComponent<BoxCollider2D>().size.x / 2;
 
-		FixPositonY = 2;
+		FixPositionY = 2;
 	}
 
 	void FixedUpdate ()
@@ -80,7 +80,7 @@ public class MainCamera : MonoBehaviour {
 				float PosX = Mathf.SmoothDamp(transform.position.x,player.position.x + x,ref velocity.x,SmoothTimeX);
 				float PosY = transform.position.y;
 				if(IsShake == false){
-					PosY = Mathf.SmoothDamp(transform.position.y,player.position.y + FixPositonY,ref velocity.y,SmoothTimeY);
+					PosY = Mathf.SmoothDamp(transform.position.y,player.position.y + FixPositionY,ref velocity.y,SmoothTimeY);
 				}
 				transform.position = new Vector3(PosX,PosY,-10);
 			}
@@ -94,7 +94,7 @@ public class MainCamera : MonoBehaviour {
 			CameraPosition = transform.position;
 		}else{
 			if(MoveCamera == false){
-				CameraPosition = new Vector3(transform.position.x,player.transform.position.y + FixPositonY);
+				CameraPosition = new Vector3(transform.position.x,player.transform.position.y + FixPositionY);
 			}
 			CameraPosition = new Vector3(Mathf.Clamp(CameraPosition.x, Right, Left), Mathf.Clamp(CameraPosition.y, Bottom, Top), -10);
 		}

@@ -148,7 +148,7 @@ public class PowerManager : MonoBehaviour {
 		// A fresh start resets the 30-second timer; resuming after a pause keeps the count.
 		if (!IsPauseMaxPower && Set) CountTimeMaxPower = 0;
 		else if (Set) IsPauseMaxPower = false;
-		CaculateMaxPower(Set);
+		CalculateMaxPower(Set);
 		IsMaxPower = Set;
 		xet.SetActive(Set);
 		if (Set) {
@@ -189,7 +189,7 @@ public class PowerManager : MonoBehaviour {
 		UseMaxPower (false);
 	}
 	
-	private void CaculateMaxPower (bool Set) {
+	private void CalculateMaxPower (bool Set) {
 		// Scales damage by 1.5 on and back on off; the int cast truncates, so values can drift
 		// down over repeated cycles, e.g. 15 becomes 22 then 14.
 		for (int i = 0; i < config.MinusHealths1.Length; i++) {

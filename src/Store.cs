@@ -31,7 +31,7 @@ public class Store : MonoBehaviour {
 
 	bool IsCancelAutoReview = true;
 	bool IsNextReview = true;
-	bool FisrtReview = true;
+	bool FirstReview = true;
 	bool IsOpen;
 
 	bool IsCompleteOpen;
@@ -66,10 +66,10 @@ public class Store : MonoBehaviour {
 		CountWaitTime = 0;
 
 		// Closed before the first arrival: the wait that OnOpen halved is doubled back.
-		if(FisrtReview)
+		if(FirstReview)
 			WaitReview *= 2;
 
-		IsNextReview = FisrtReview = true;
+		IsNextReview = FirstReview = true;
 	}
 
 	void Start () {
@@ -109,16 +109,16 @@ public class Store : MonoBehaviour {
 			// example, 0.9 closes 10% per frame and 0 jumps at once.
 			scrollrect.normalizedPosition = Vector2.Lerp(new Vector2(0, PosY), scrollrect.normalizedPosition, SpeedMoveCharacter);
 
-			float Substract = Mathf.Abs(scrollrect.normalizedPosition.y- PosY);
+			float Distance = Mathf.Abs(scrollrect.normalizedPosition.y- PosY);
 
 			// Within 0.001 counts as arrived and restarts the wait.
-			if((Substract <= 0.001f)){
+			if((Distance <= 0.001f)){
 
 				CountWaitTime = 0;
 
-				if(FisrtReview){
+				if(FirstReview){
 
-					FisrtReview = false;
+					FirstReview = false;
 
 					// Doubles the wait after the first arrival. OnOpen halves it, so with
 					// WaitReview 2 the first pause is 1 second and later pauses are 2.

@@ -27,8 +27,8 @@ public class TakeHP : MonoBehaviour {
 		GameObject Effect = Instantiate (this.Effect, Vector3.zero, this.Effect.transform.rotation);
 		Effect.transform.SetParent (transform);
 		Effect.transform.localPosition = Vector3.zero;
-		float a = (float)Percent / 100;
-		Effect.transform.localScale = new Vector2 (a, a);
+		float Scale = (float)Percent / 100;
+		Effect.transform.localScale = new Vector2 (Scale, Scale);
 		this.text = Effect.transform.FindChild ("Text").GetComponent<Text> ();
 		// Two random digits are put after the value, e.g. 12 becomes "-1207".
 		this.text.text = Text + "-" + Value + string.Format("{0:00}",Random.Range(0, 99));
