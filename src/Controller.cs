@@ -203,7 +203,7 @@ public class Controller : MonoBehaviour {
     public void LockRgb()
     {
         IsLockRgb = true;
-        Library.LockRigibody2D(false, true);
+        Library.LockRigidbody2D(false, true);
         rgb.constraints = Library.rgbc;
     }
 

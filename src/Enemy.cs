@@ -109,11 +109,11 @@ public class Enemy : MonoBehaviour
         Audio = GetComponent<AudioSource>();
         LRPoint = LayerMask.GetMask("LRPoint");
         GroundMask = LayerMask.GetMask("Ground");
-        // Library.LockRigibody2D leaves its result in Library.rgbc, so each call must be read
+        // Library.LockRigidbody2D leaves its result in Library.rgbc, so each call must be read
         // right after it, before the next call overwrites it.
-        Library.LockRigibody2D(false, true);
+        Library.LockRigidbody2D(false, true);
         LockY = Library.rgbc;
-        Library.LockRigibody2D(false, false);
+        Library.LockRigidbody2D(false, false);
         UnLockY = Library.rgbc;
         // Half the marker collider size shrinks the chase box so a target must be fully past the
         // marker's edge to count as inside. Example: a marker 2 units wide moves the left and

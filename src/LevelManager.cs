@@ -42,7 +42,7 @@ public class LevelManager : MonoBehaviour {
 	void InitCharacter () {
 		if (!IsActive) return;
 		foreach (GameObject go in characters) {
-			if (go.name.Equals (Library.CurrentCharcter)) {
+			if (go.name.Equals (Library.CurrentCharacter)) {
 				Vector2 Position = GameObject.Find ("Point (0)").transform.position;
 				Instantiate (go,Position,Quaternion.identity);
 				break;

@@ -23,7 +23,7 @@ public class Library : MonoBehaviour
     /// Rotation is always frozen, and locking both axes freezes everything; the result is stored in
     /// rgbc and not applied here.
     /// </summary>
-    public static void LockRigibody2D(bool lockX, bool lockY)
+    public static void LockRigidbody2D(bool lockX, bool lockY)
     {
         rgbc = RigidbodyConstraints2D.None;
         if (lockX && !lockY)
@@ -123,7 +123,7 @@ public class Library : MonoBehaviour
     /// <summary>
     /// Character
     /// </summary>
-    public static string CurrentCharcter
+    public static string CurrentCharacter
     {
         get
         {

@@ -220,7 +220,7 @@ public class Store : MonoBehaviour {
 			// Unowned items keep their price label, which BuyorSelected parses.
 			if(Library.ActiveCharacter(name, false)){
 
-				if(Library.CurrentCharcter.Equals(name)){
+				if(Library.CurrentCharacter.Equals(name)){
 
 					Img.sprite = GreenButton;
 
@@ -242,14 +242,14 @@ public class Store : MonoBehaviour {
 
 		MainAudio.Instance.SoundClick();
 
-		if(Library.CurrentCharcter == name){
+		if(Library.CurrentCharacter == name){
 			return;
 		}
 
 
 		if(Library.ActiveCharacter(name, false)){
 
-			Library.CurrentCharcter = name;
+			Library.CurrentCharacter = name;
 
 			SetStateItems();
 

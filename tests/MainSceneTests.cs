@@ -119,7 +119,7 @@ public class MainSceneTests
         Assert.Equal("Select", Text(Item + "Ssj Gohan/BuyorSelected/Text"));
         Assert.Equal("01000", Text("UI/Store/Coins/Text").PadLeft(5, '0'));
         Click(Item + "Ssj Gohan/BuyorSelected");
-        Assert.Equal("Ssj Gohan", Library.CurrentCharcter);
+        Assert.Equal("Ssj Gohan", Library.CurrentCharacter);
         Assert.Equal("Selected", Text(Item + "Ssj Gohan/BuyorSelected/Text"));
         Assert.Equal("Select", Text(Item + "Ssj Goku/BuyorSelected/Text"));
         Click(Item + "Ssj Gohan/Upgrade");

@@ -13,7 +13,7 @@ public class PlayerTests
     public void L1_LevelSpawnsTheChosenCharacterScaledByItsLevel()
     {
         Level();
-        Library.CurrentCharcter = "Ssj Gohan";
+        Library.CurrentCharacter = "Ssj Gohan";
         Library.LevelCharacter("Ssj Gohan", 3);
         Reload();
         Assert.Equal("Ssj Gohan(Clone)", Player.name);
