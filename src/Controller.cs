@@ -91,20 +91,20 @@ public class Controller : MonoBehaviour {
     {
         // IsRealGround holds the physical contact, while the returned value may be forced to true
         // below when the body is locked in the air.
-        bool g = IsRealGround = Physics2D.OverlapCircle(Bottom.position, 0.1F, MaskGround);
+        bool grounded = IsRealGround = Physics2D.OverlapCircle(Bottom.position, 0.1F, MaskGround);
         // The landing animation plays only after the body has been airborne at least once since
         // the last landing, marked by IsDustDrop.
-        if (g && IsJump && IsDustDrop)
+        if (grounded && IsJump && IsDustDrop)
         {
             IsJump = false;
             anim.Play("Jump end");
         }
-        if (!g)
+        if (!grounded)
             IsDustDrop = true;
-        if (IsLockRgb && g)
+        if (IsLockRgb && grounded)
             UnLockRgb();
         else if (IsLockRgb)
-            g = true;
+            grounded = true;
         // Falling without a jump, such as walking off a ledge, is tracked separately so HandleJump
         // can play the fall and landing.
         if (!IsJump && !IsGround)
@@ -114,7 +114,7 @@ public class Controller : MonoBehaviour {
             IsPlayerEndDrop = true;
             IsPlayerDrop = false;
         }
-        return g;
+        return grounded;
     }
 
     void Update()

@@ -23,7 +23,7 @@ public class MainCamera : MonoBehaviour {
 	float			Shake = 0.05f;
 	public float	SmoothTimeX, SmoothTimeY;
 	float			DefSmoothTimeX, DefSmoothTimeY;
-	float			Right,Left,Top,Bottom, FixPositionY;
+	float			MinX,MaxX,Top,Bottom, FixPositionY;
 	[HideInInspector]
 	public bool		LeftCamera = false,
 					MoveCamera, IsShake, ShakeRuning, IsLockCamera,
@@ -54,10 +54,9 @@ public class MainCamera : MonoBehaviour {
 		Transform Top = Limit.transform.FindChild("Top");
 		Transform Bottom = Limit.transform.FindChild("Bottom");
 
-		// The names cross over: this.Right is the lowest allowed camera x, found from the Left
-		// wall, and this.Left is the highest, so Clamp(x, Right, Left) reads as (min, max).
-		this.Right = (Left.transform.position.x + horzExtent) + Left.GetComponent<BoxCollider2D>().size.x / 2;
-		this.Left = Right.transform.position.x - horzExtent - Right.GetComponent<BoxCollider2D>().size.x / 2;
+		// The lowest allowed camera x is found from the Left wall, and the highest from the Right.
+		this.MinX = (Left.transform.position.x + horzExtent) + Left.GetComponent<BoxCollider2D>().size.x / 2;
+		this.MaxX = Right.transform.position.x - horzExtent - Right.GetComponent<BoxCollider2D>().size.x / 2;
 		// Top and Bottom are pulled in by the orthographic size so the view edge, not the centre,
 		// stops at the wall.
 		this.Top = (Top.transform.position.y - Ortho) - Top.GetComponent<BoxCollider2D>().size.y / 2;
@@ -96,7 +95,7 @@ public class MainCamera : MonoBehaviour {
 			if(MoveCamera == false){
 				CameraPosition = new Vector3(transform.position.x,player.transform.position.y + FixPositionY);
 			}
-			CameraPosition = new Vector3(Mathf.Clamp(CameraPosition.x, Right, Left), Mathf.Clamp(CameraPosition.y, Bottom, Top), -10);
+			CameraPosition = new Vector3(Mathf.Clamp(CameraPosition.x, MinX, MaxX), Mathf.Clamp(CameraPosition.y, Bottom, Top), -10);
 		}
 
 		if(IsShake == true){
@@ -120,7 +119,7 @@ public class MainCamera : MonoBehaviour {
 		}else{
 			if(IsLockCamera == false){
 				Vector3 Pos = transform.position;
-				transform.position = new Vector3(Mathf.Clamp(Pos.x, Right, Left), Mathf.Clamp(Pos.y, Bottom, Top), -10);
+				transform.position = new Vector3(Mathf.Clamp(Pos.x, MinX, MaxX), Mathf.Clamp(Pos.y, Bottom, Top), -10);
 			}
 		}
 	}
