@@ -3,7 +3,7 @@ using UnityEngine.UI;
 using System.Collections;
 
 public class Alert : MonoBehaviour {
-	new Text text;
+	Text text;
 	Coroutine _WaitClearAlert;
 	public bool IsShow;
 
